@@ -3819,7 +3819,7 @@ public class AnimationController : MonoBehaviour
 		yield return new WaitForSeconds(0.6f);
 		SFXController.PlaySFX(Controller.SFX.SuccessPanel);
 
-		GetComponent<NewWorlds>().ShowUnlockAnimSecondPart(WorldController.currentWorld.ID, false);
+		newHomeController.ShowUnlockAnimSecondPart(WorldController.currentWorld.ID, false);
 	}
 
 	#endregion
@@ -4074,9 +4074,9 @@ public class AnimationController : MonoBehaviour
 			HotDealButton.gameObject.transform.GetChild(i).GetComponent<Image>().enabled = true;
 		}
 
-		Controller.NoAdsController.IsAdAvailableToShow isAd = DataStoredOnDevice.GameData.IsNoAds;
-		SoftCurrency hints = DataStoredOnDevice.GameData.Hints;//total currency
-		SoftCurrency unlockWorld = DataStoredOnDevice.GameData.UnlockedWorlds;//total currency
+		var isAd = DataStoredOnDevice.GameData.IsNoAds;
+		var hints = DataStoredOnDevice.GameData.Hints;//total currency
+		var unlockWorld = DataStoredOnDevice.GameData.UnlockedWorlds;//total currency
 
         hintTutPanel.SetActive(false);
 		hintTutText1.SetActive(false);
@@ -4732,12 +4732,12 @@ public class AnimationController : MonoBehaviour
 		}
 	}
 
-	public void HideInstrumentDetailsPanel(bool fromButton)
+	public void HideInstrumentDetailsPanel(bool isSoftSound)
 	{
 		// Only one instrument panel is hidden; the small one takes priority when both are active.
 		if (canvasUnlockInstrumentDetailSmall.activeSelf)
 		{
-			if (fromButton)
+			if (isSoftSound)
 			{
 				SFXController.PlaySFX(Controller.SFX.ButtonSoft);
 			}
@@ -4746,7 +4746,7 @@ public class AnimationController : MonoBehaviour
 		}
 		else if (canvasUnlockInstrumentDetailLarge.activeSelf)
 		{
-			if (fromButton)
+			if (isSoftSound)
 			{
 				SFXController.PlaySFX(Controller.SFX.ButtonSoft);
 			}

@@ -183,7 +183,7 @@ public class MenuUIGlobalController : MonoBehaviour
             else if (animationController.isMenuOpen == true)
             {
                 // While Count_300 is showing, the back key leaves the open menu as it is.
-                if (fastModeController.FastModeState != FastMode.FastModeState.Count_300)
+                if (!fastModeController.enabled || fastModeController.FastModeState != FastMode.FastModeState.Count_300)
                     OnToggleMenuClicked();
             }
             else

@@ -195,7 +195,7 @@ namespace Controller
                     this.AnimationController.BGLayer3.transform,
                     this.AnimationController.BGLayer4.transform,
                     this.AnimationController.BGFast.transform,
-                    this.AnimationController.cameraSpecial);
+                    this.AnimationController.cameraSpecial, null, null, null, null, null, null);
                 canvasHeader.SetActive(false);
                 canvasTutorial.SetActive(false);
                 state = InGameController.State.Idle;
@@ -259,7 +259,7 @@ namespace Controller
                             WorldPickerController.currentWorld.BlockEffectMaterial,
                             this.PSprtBlockShadow,
                             this.PSprtBlockShadow,
-                            this.VoidColor);
+                            this.VoidColor, null, null);
                         }
                         else
                         {
@@ -274,7 +274,7 @@ namespace Controller
                             WorldPickerController.currentWorld.BlockEffectMaterial,
                             this.BlockShadow,
                             this.BlockShadowTight,
-                            this.VoidColor);
+                            this.VoidColor, null, null);
                         }
 
                         blockRemainCount = board.CorrectBlockCount;
@@ -1182,7 +1182,7 @@ namespace Controller
                             WorldPickerController.currentWorld.BlockEffectMaterial,
                             this.PSprtBlockShadow,
                             this.PSprtBlockShadow,
-                            this.VoidColor);
+                            this.VoidColor, null, null);
                         }
                         else
                         {
@@ -1197,7 +1197,7 @@ namespace Controller
                             WorldPickerController.currentWorld.BlockEffectMaterial,
                             this.BlockShadow,
                             this.BlockShadowTight,
-                            this.VoidColor);
+                            this.VoidColor, null, null);
                         }
 
                         blockRemainCount = board.CorrectBlockCount;
@@ -2281,14 +2281,14 @@ namespace Controller
                     }
                     else if (hint > 10000)
                     {
-                        SFXController.PlaySFX(SFX.Hint, WorldId: currentWorldID);
+                        SFXController.PlaySFX(SFX.Hint, _worldID: currentWorldID);
                         ShowHint();
                     }
                     else
                     {
                         DataStoredOnDevice.GameData.Hints--;
                         shopUIController.TxtHintcountUpdate();
-                        SFXController.PlaySFX(SFX.Hint, WorldId: currentWorldID);
+                        SFXController.PlaySFX(SFX.Hint, _worldID: currentWorldID);
                         ShowHint();
                     }
                 }
@@ -2678,7 +2678,7 @@ namespace Controller
             try
             {
                 this.PlayStore.SetLeaderboardAndAchievements(FirstTimePlayingThisLevel, LastLevelInWorld, CurrentWorldID, CurrentLevelID, NotesPlayed, ACH_MistakeAccured, currentLevel.IsPLevel);
-                appodealManager.PlayTimeUserPropertySetter(isPLevel: false);
+                appodealManager.PlayTimeUserPropertySetter(sendData: false);
             }
             catch (System.Exception ex)
             {

@@ -46,7 +46,7 @@ namespace Graphics
         /// timings shrink for the small view. _parentTransform is used only by the preview branches
         /// and by arts 2, 3 and 8, which save it for later spawns.
         /// </summary>
-        public void ChangeArt(int artNo, bool _isNewWorld, Transform _parentTransform)
+        public void ChangeArt(int artNo, bool _isNewWorld = false, Transform _parentTransform = null)
 		{
 			try
 			{

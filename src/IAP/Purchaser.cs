@@ -269,6 +269,18 @@ namespace IAP
             }
         }
 
+        public void BuySubscription(string productID)
+        {
+            try
+            {
+                BuyProductID(productID);
+            }
+            catch (Exception exc)
+            {
+                errorController.SubmitError("P106:" + exc.Message, false);
+            }
+        }
+
         void BuyProductID(string productId)
         {
             try
@@ -1171,7 +1183,7 @@ namespace IAP
                             {
                                 for (int i = DataStoredOnDevice.GameData.WorldProgress + 1; i <= 24; i++)
                                 {
-                                    WorldController.newWorlds.ShowUnlockAnimSecondPart(i, true);
+                                    shopUIController.animationControler.newHomeController.ShowUnlockAnimSecondPart(i, true);
                                 }
                             }
                             WorldController.state = Controller.WorldController.State.WorldChanging;

@@ -1,0 +1,24 @@
+// Stands in for Unity's engine: UnityEngine.Events (UnityAction, UnityEvent) as the game's buttons use them.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            listeners.Add(call);
+        }
+
+        /// <summary>Calls the listeners in the order they were added; ones added meanwhile wait for the next call.</summary>
+        public void Invoke()
+        {
+            foreach (UnityAction call in listeners.ToArray())
+                call();
+        }
+    }
+}
