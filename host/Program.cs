@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Controller;
 using Controller.InGame;
 using UnityEngine;
@@ -25,18 +29,56 @@ namespace Host
             int seedAt = Array.IndexOf(args, "--seed");
             if (seedAt >= 0 && seedAt + 1 < args.Length)
                 UnityEngine.Random.InitState(int.Parse(args[seedAt + 1], CultureInfo.InvariantCulture));
-            Start();
-            string line;
-            while ((line = Console.ReadLine()) != null)
-                if (!Run(line))
-                    break;
+            InFrames(() =>
+            {
+                Start();
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                    if (!Run(line))
+                        break;
+            });
             return 0;
+        }
+
+        /// <summary>
+        /// Tasks continued by the game's SDK calls (ContinueWith) run on the game's thread between
+        /// frames, as the engine's main thread would run them.
+        /// </summary>
+        sealed class FrameScheduler : TaskScheduler
+        {
+            readonly ConcurrentQueue<Task> queue = new ConcurrentQueue<Task>();
+            protected override void QueueTask(Task task) { queue.Enqueue(task); }
+            protected override bool TryExecuteTaskInline(Task task, bool taskWasPreviouslyQueued) { return false; }
+            protected override IEnumerable<Task> GetScheduledTasks() { return queue.ToArray(); }
+            public void RunPending()
+            {
+                while (queue.TryDequeue(out Task t))
+                    TryExecuteTask(t);
+            }
+        }
+
+        static readonly FrameScheduler scheduler = new FrameScheduler();
+
+        /// <summary>Runs the body (the whole session) on the frame scheduler.</summary>
+        public static void InFrames(Action body)
+        {
+            Task main = Task.Factory.StartNew(body, CancellationToken.None, TaskCreationOptions.None, scheduler);
+            scheduler.RunPending();
+            main.GetAwaiter().GetResult();
+        }
+
+        /// <summary>One frame, then the continuations it queued.</summary>
+        public static void Frame()
+        {
+            Engine.Frame(FrameTime);
+            scheduler.RunPending();
         }
 
         /// <summary>Registers the scene builders and opens scene 0, as the player does at launch.</summary>
         public static void Start()
         {
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            Engine.Reset();
             SceneManager.RegisterBuilder(0, Scenes.BuildSplash);
             SceneManager.RegisterBuilder(1, Scenes.BuildMain);
             SceneManager.LoadScene(0);
@@ -46,7 +88,7 @@ namespace Host
         {
             int n = Math.Max(1, (int)Math.Round(seconds / FrameTime));
             for (int i = 0; i < n; i++)
-                Engine.Frame(FrameTime);
+                Frame();
         }
 
         /// <summary>Runs one command; false on quit.</summary>
@@ -66,7 +108,7 @@ namespace Host
                     case "tap":
                         Camera cam = Common.Utility.Get_CameraMain();
                         Input.SimulateTap(cam.WorldToScreenPoint(new Vector3(F(w[1]), F(w[2]), 0)));
-                        Engine.Frame(FrameTime);
+                        Frame();
                         break;
                     case "click":
                         Click(w[1], w.Skip(2).ToArray());
@@ -76,7 +118,7 @@ namespace Host
                         break;
                     case "key":
                         Input.SimulateKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
-                        Engine.Frame(FrameTime);
+                        Frame();
                         break;
                     case "show":
                         foreach (Text t in GameObject.FindObjectsOfType<Text>().Where(t => t.enabled))

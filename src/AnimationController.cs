@@ -4651,6 +4651,7 @@ public class AnimationController : MonoBehaviour
 
 	public void ShowInstrumentDetailsPanel(Controller.Instrument instrument)
 	{
+		btnlockInstrumentLargeOnBuy.onClick.RemoveAllListeners();
 		switch (instrument)
 		{
 			case Controller.Instrument.Santur:

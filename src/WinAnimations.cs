@@ -44,7 +44,7 @@ public class WinAnimations : MonoBehaviour {
     void Start () {
         animationController = GetComponent<AnimationController>();
         GameController = animationController.GameController;
-       
+        errorController = animationController.errorController;
     }
     // Update is called once per frame
     void Update () {

@@ -424,6 +424,7 @@ public class WorldUI : MonoBehaviour
 			worldBtnImgPlay.gameObject.SetActive(false);
 			this.worldPreview.SetActive(true);
 			this.worldContinueText.gameObject.SetActive(false);
+			this.worldPreview.GetComponent<Button>().onClick.RemoveListener(this.animationController.WorldController.OnBtn_Preview_Clicked);
 			this.worldPreview.GetComponent<Button>().onClick.AddListener(this.animationController.WorldController.OnBtn_Preview_Clicked);
 			//ugasi name worlda
 			SetWorldUINameTxt("");

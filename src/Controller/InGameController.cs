@@ -925,7 +925,7 @@ namespace Controller
                                             }
                                             if (txtTutorial.text == localizationManager.GetLocalizedValue("KEY_TUT_NO_MOVES"))
                                             {
-                                                txtHintText.text = "";
+                                                txtTutorial.text = "";
                                             }
                                         }
                                         else if (board.BlockList.Where(b => b.UserActionState).Count() == board.BlockList.Where(b => b.IsCorrectBlock).Count())
@@ -2757,7 +2757,7 @@ namespace Controller
                         case 6:
                             if (currentLevel.ID == 50)
                             {
-                                FirebaseAnalyticsController.SendEvent_level_completed(currentLevel.ID + 250);
+                                FirebaseAnalyticsController.SendEvent_level_completed(250);
                             }
                             else if (currentLevel.ID % 10 == 0)
                             {

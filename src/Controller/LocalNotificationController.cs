@@ -72,7 +72,7 @@ namespace Controller
                 string notificationTitle = "";
                 string notificationText = "";
 
-                rndNum = rnd.Next(notificationList.Count - 1);
+                rndNum = rnd.Next(notificationList.Count);
 
                 // On iOS and macOS the title is left empty and the title and text are joined with
                 // a newline into the body.
@@ -92,7 +92,7 @@ namespace Controller
                 LocalNotification.SendNotification(notiSendID + 1,   HOUR_IN_MILISECONDS * nt1, notificationTitle, notificationText, new Color32(0, 0, 0, 0), false, false, true, "notify_icon_big", null, "default");
                 notificationList.RemoveAt(rndNum);
 
-                rndNum = rnd.Next(notificationList.Count - 1);
+                rndNum = rnd.Next(notificationList.Count);
 
                 if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXPlayer)
                 {
@@ -108,7 +108,7 @@ namespace Controller
                 LocalNotification.SendNotification(notiSendID + 2, HOUR_IN_MILISECONDS * nt2, notificationTitle, notificationText, new Color32(0, 0, 0, 0), false, false, true, "notify_icon_big", null, "default");
                 notificationList.RemoveAt(rndNum);
 
-                rndNum = rnd.Next(notificationList.Count - 1);
+                rndNum = rnd.Next(notificationList.Count);
 
                 if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.OSXPlayer)
                 {

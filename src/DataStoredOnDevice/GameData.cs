@@ -29,29 +29,30 @@ namespace DataStoredOnDevice
         public static int RM_sg_timePlayed_Delta_Fast { get; set; } = 60;
         public static int RM_sg_timePlayed_Alpha_Zen { get; set; } = 2;
         public static int RM_sg_timePlayed_Delta_Zen { get; set; } = 60;
-        public static int RM_sg_convertedUser_LevelsPlayed { get; set; } = 50;
+        public static int RM_sg_convertedUser_LevelsPlayed { get; set; } = 10;
 
         /// <summary>
-        /// Fast mode: a 60 second round, 10 points a block, 5 seconds more on each level up.
+        /// Fast mode: a 60 second round, 10 points a block, 5 seconds more on each level up. These
+        /// defaults and the ones below match stubs/remote-config.json.
         /// </summary>
         public static int RM_fm_GameTimerValue { get; set; } = 60;
         public static float RM_fm_EachBlockScore { get; set; } = 10f;
         public static float RM_fm_LevelUpExtraTime { get; set; } = 5f;
-        public static float RM_fm_Combo1Time { get; set; } = 3f;
-        public static float RM_fm_Combo1Alpha { get; set; } = 1.5f;
+        public static float RM_fm_Combo1Time { get; set; } = 2f;
+        public static float RM_fm_Combo1Alpha { get; set; } = 2f;
         public static int RM_fm_Combo1BlockCount { get; set; } = 3;
         public static int RM_fm_Combo1Advantega { get; set; } = 1;
-        public static float RM_fm_Combo2Time { get; set; } = 5f;
-        public static float RM_fm_Combo2Alpha { get; set; } = 2f;
+        public static float RM_fm_Combo2Time { get; set; } = 3f;
+        public static float RM_fm_Combo2Alpha { get; set; } = 3f;
         public static int RM_fm_Combo2BlockCount { get; set; } = 6;
         public static int RM_fm_Combo2Advantega { get; set; } = 2;
         public static float RM_fm_LevelUpAlpha { get; set; } = 1f;
         public static float RM_fm_LevelUpPow { get; set; } = 2f;
         public static float RM_fm_PowerUpItemExtraTimeValue { get; set; } = 5f;
-        public static int RM_fm_PowerUpItemTimeProbability { get; set; } = 30;
+        public static int RM_fm_PowerUpItemTimeProbability { get; set; } = 20;
         public static float RM_fm_NoPowerUpItemExtraTimeValue { get; set; } = 3f;
-        public static int RM_fm_NoPowerUpItemTimeProbability { get; set; } = 15;
-        public static float RM_fm_ReviveTime { get; set; } = 10f;
+        public static int RM_fm_NoPowerUpItemTimeProbability { get; set; } = 10;
+        public static float RM_fm_ReviveTime { get; set; } = 15f;
 
         /// <summary>
         /// Seconds of play between interstitials, and the thresholds in units of 5 levels.
@@ -65,13 +66,13 @@ namespace DataStoredOnDevice
         /// Hours between two showings of the cross-promotion banner.
         /// </summary>
         public static int RemoteConfig_CrossPromo_Freq { get; set; } = 24;
-        public static int RemoteConfig_Rate_MaybeLater { get; set; } = 3;
-        public static int RemoteConfig_Rate_NoThanks { get; set; } = 10;
-        public static int RemoteConfig_Rate_VIPVersion { get; set; } = 3;
-        public static int RemoteConfig_TimeToShowRate { get; set; } = 3;
-        public static int RemoteConfig_NoAds_ReShown { get; set; } = 5;
-        public static int RemoteConfig_TimetoShowNoAdsShop_VIPVersion { get; set; } = 5;
-        public static int RemoteConfig_FirstTimetoShowVIP { get; set; } = 3;
+        public static int RemoteConfig_Rate_MaybeLater { get; set; } = 10;
+        public static int RemoteConfig_Rate_NoThanks { get; set; } = 30;
+        public static int RemoteConfig_Rate_VIPVersion { get; set; } = 15;
+        public static int RemoteConfig_TimeToShowRate { get; set; } = 15;
+        public static int RemoteConfig_NoAds_ReShown { get; set; } = 10;
+        public static int RemoteConfig_TimetoShowNoAdsShop_VIPVersion { get; set; } = 20;
+        public static int RemoteConfig_FirstTimetoShowVIP { get; set; } = 30;
 
         #endregion
 

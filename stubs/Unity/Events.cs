@@ -14,6 +14,16 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
+        public void RemoveListener(UnityAction call)
+        {
+            listeners.Remove(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            listeners.Clear();
+        }
+
         /// <summary>Calls the listeners in the order they were added; ones added meanwhile wait for the next call.</summary>
         public void Invoke()
         {
