@@ -77,7 +77,6 @@ namespace Host
         /// <summary>Registers the scene builders and opens scene 0, as the player does at launch.</summary>
         public static void Start()
         {
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Engine.Reset();
             SceneManager.RegisterBuilder(0, Scenes.BuildSplash);
             SceneManager.RegisterBuilder(1, Scenes.BuildMain);

@@ -72,7 +72,7 @@ namespace Host
             // Controllers, in the order they wake: the bank and the note banks before the map and
             // the sounds that read them.
             Obj("LocalizationManager", null, typeof(LocalizationManager));
-            Obj("ErrorController", null, typeof(Controller.ErrorController));
+            Controller.ErrorController error = Obj("ErrorController", null, typeof(Controller.ErrorController)).GetComponent<Controller.ErrorController>();
             MusicController music = Obj("MusicController", null, typeof(MusicController)).GetComponent<MusicController>();
             music.NoteListPiano = Bank("Piano");
             music.NoteListSantur = Bank("Santur");
@@ -103,7 +103,7 @@ namespace Host
             AnimationController anim = Obj("AnimationController", null, typeof(AnimationController), typeof(WinAnimations)).GetComponent<AnimationController>();
             MenuUIGlobalController menu = Obj("MenuUIGlobalController", null, typeof(MenuUIGlobalController)).GetComponent<MenuUIGlobalController>();
             ShopUIController shop = Obj("ShopUIController", null, typeof(ShopUIController)).GetComponent<ShopUIController>();
-            Obj("InstrumentController", null, typeof(InstrumentController));
+            InstrumentController instruments = Obj("InstrumentController", null, typeof(InstrumentController)).GetComponent<InstrumentController>();
             FastModeController fast = Obj("FastModeController", null, typeof(FastModeController)).GetComponent<FastModeController>();
             FastMode.TimerController timer = Obj("TimerController", null, typeof(FastMode.TimerController)).GetComponent<FastMode.TimerController>();
             timer.ITEM_TIME_MIN_TIME = 3f;
@@ -163,6 +163,8 @@ namespace Host
             fast.fastCorrectCombo2 = Bubble("FastCorrectCombo2");
             fast.fastCorrectCombo3 = Bubble("FastCorrectCombo3");
             fast.fastWrongPrefab = Bubble("FastWrong");
+            fast.ItemTimePrefab = Prefab("ItemTime", typeof(SpriteRenderer));
+            fast.ItemTimePowerUpPrefab = Prefab("ItemTimePowerUp", typeof(SpriteRenderer));
             fast.shadowParticleEffect = Prefab("BoxShadowingParticle", typeof(ParticleSystem));
             fast.shadowParticleEffectWrong = Prefab("BoxShadowingParticleWrong", typeof(ParticleSystem));
             fast.fastModeCombo = Obj("fastModeCombo", null, typeof(FastComboParticle));
@@ -171,21 +173,26 @@ namespace Host
 
             // The interface.
             Transform canvas = Obj("canvas", null, typeof(Canvas), typeof(RectTransform)).transform;
-            BuildHome(canvas, anim, world, remoteImage);
+            BuildHome(canvas, anim, world, remoteImage, instruments);
             BuildInGame(canvas, anim, game, shop);
             BuildPanels(canvas, anim, menu, shop, fast);
+            error.pnlError = Panel("pnlError", canvas);
+            Obj("txtErrorMessage", error.pnlError.transform, typeof(Text));
         }
 
         /// <summary>The home map: the worlds strip (NewHomeController on "WorldsBG") with its tile prefabs, and the home buttons.</summary>
-        static void BuildHome(Transform canvas, AnimationController anim, WorldController world, RemoteImage remoteImage)
+        static void BuildHome(Transform canvas, AnimationController anim, WorldController world, RemoteImage remoteImage, InstrumentController instruments)
         {
+            // The home screen (hidden while a level plays): the scrolling strip of worlds and the fast mode button.
             world.canvas_ZenButtons = Obj("canvas_ZenButtons", canvas, typeof(RectTransform));
-            GameObject fastButton = Obj("FastModeButton", world.canvas_ZenButtons.transform, typeof(FastModeButton), typeof(FastFocus));
+            Transform zen = world.canvas_ZenButtons.transform;
+            Obj("worldsUIPanel", Obj("pnlWorld", zen, typeof(ScrollRect), typeof(WorldsScroll)).transform, typeof(RectTransform));
+            GameObject fastButton = Obj("FastModeButton", zen, typeof(FastModeButton), typeof(FastFocus));
             fastButton.GetComponent<FastFocus>().enabled = false;
             Obj("buttonMain", fastButton.transform, typeof(Image));
             Obj("buttonProgress", fastButton.transform, typeof(Image));
-            Obj("WorldsScroll", canvas, typeof(ScrollRect), typeof(WorldsScroll));
-            Obj("worldsUIPanel", Obj("pnlWorld", canvas, typeof(RectTransform)).transform, typeof(RectTransform));
+            // The finger that shows the instruments, until one is chosen.
+            instruments.GuidePanel = Obj("GuidePanel", zen, typeof(RectTransform), typeof(FingerGuide));
 
             NewHomeController home = Obj("WorldsBG", null, typeof(NewHomeController)).GetComponent<NewHomeController>();
             home.worldsUIFirstPrefab = WorldTile("WorldUIFirst");
@@ -206,7 +213,7 @@ namespace Host
         /// </summary>
         static GameObject WorldTile(string name)
         {
-            GameObject tile = Prefab(name, typeof(WorldUI));
+            GameObject tile = Prefab(name, typeof(RectTransform), typeof(WorldUI));
             Transform t = tile.transform;
             Obj("WorldBG", t, typeof(Image));
             Obj("WorldFrame", t, typeof(Image));
@@ -237,11 +244,13 @@ namespace Host
             Transform count = Obj("blockCount", header, typeof(RectTransform)).transform;
             Obj("imageBlockRemainCount", count, typeof(Image));
             Obj("txtBlockRemainCount", count, typeof(Text));
-            // World 1 counts the remaining blocks with icons, one a block: as many as its levels need.
+            // World 1 counts the remaining blocks with icons, one a block: at least as many as a
+            // level of world 1 asks for (6), the rest stay hidden.
             Transform icons = Obj("blockCountNew", header, typeof(RectTransform)).transform;
-            game.newBlockCountList = Enumerable.Range(1, 12).Select(i => Obj("BlockIcon" + i, icons, typeof(Image)).GetComponent<Image>()).ToList();
+            game.newBlockCountList = Enumerable.Range(1, 10).Select(i => Obj("BlockIcon" + i, icons, typeof(Image)).GetComponent<Image>()).ToList();
             GameObject hintButton = Obj("HintButton", header, typeof(Image), typeof(Button));
             game.BtnHintUse = hintButton;
+            anim.HintButton = (RectTransform)hintButton.transform;
             game.btnHintShop = Obj("btnHintShop", header, typeof(Image), typeof(Button));
             Text hintCount = Obj("txtHintCount", hintButton.transform, typeof(Text)).GetComponent<Text>();
             anim.hintCountText = shop.txtHintcountInGame = hintCount;
@@ -261,12 +270,23 @@ namespace Host
             Obj("pnlExitBG", anim.canvasExit.transform, typeof(RectTransform));
             anim.canvasRate = Panel("canvasRate", canvas);
             Obj("pnlRateBG", anim.canvasRate.transform, typeof(RectTransform));
+            // The floating offers: the hot deal button's child images are hidden during the hint tutorial.
             anim.canvasSpecialOffer = Panel("canvasSpecialOffer", canvas);
+            GameObject hotDeal = Panel("HotDealButton", anim.canvasSpecialOffer.transform, typeof(Image), typeof(Button));
+            Obj("HotDealIcon", hotDeal.transform, typeof(Image));
+            anim.HotDealButton = (RectTransform)hotDeal.transform;
+            anim.VIPButton = (RectTransform)Panel("VIPButton", anim.canvasSpecialOffer.transform, typeof(Image), typeof(Button)).transform;
             anim.canvasUnlockThis = Panel("canvasUnlockThis", canvas);
             anim.canvasUnlockAll = Panel("canvasUnlockAll", canvas);
             anim.canvasUnlockDesc = Panel("canvasUnlockDesc", canvas);
+            Texts(anim.canvasUnlockDesc.transform, typeof(LocalizedText), "unlockDescText");
             anim.canvasUnlockInstrumentDetailSmall = Panel("canvasUnlockInstrumentDetailSmall", canvas);
+            Texts(anim.canvasUnlockInstrumentDetailSmall.transform, null, "txtUnlockInstrumentSmallTitle", "txtUnlockInstrumentSmallCondition");
+            Texts(anim.canvasUnlockInstrumentDetailSmall.transform, typeof(LocalizedText), "instrumentUnlockDescTextSmall", "instrumentUnlockConditionTextSmall");
             anim.canvasUnlockInstrumentDetailLarge = Panel("canvasUnlockInstrumentDetailLarge", canvas);
+            Texts(anim.canvasUnlockInstrumentDetailLarge.transform, null, "txtUnlockInstrumentLargeTitle", "txtUnlockInstrumentLargeCondition", "txtUnlockInstrumentLargePrice");
+            Texts(anim.canvasUnlockInstrumentDetailLarge.transform, typeof(LocalizedText), "instrumentUnlockDescTextLarge", "instrumentUnlockConditionTextLarge");
+            Obj("btnlockInstrumentLargeOnBuy", anim.canvasUnlockInstrumentDetailLarge.transform, typeof(Image), typeof(Button));
             anim.canvasHintSpecialOfferLarge = Panel("canvasHintSpecialOfferLarge", canvas);
             anim.canvasHintSpecialOfferSmall = Panel("canvasHintSpecialOfferSmall", canvas);
             anim.canvasPowerUpSpecialOffer = Panel("canvasPowerUpSpecialOffer", canvas);
@@ -278,10 +298,24 @@ namespace Host
             Obj("TransitionImageWtW", anim.canvasTransitionImageWtW.transform, typeof(Image));
             anim.UnlockWorldPanel = Panel("UnlockWorldPanel", canvas, typeof(Image));
             anim.hintTutPanel = Panel("hintTutPanel", canvas);
-            anim.hintTutText1 = Panel("hintTutText1", anim.hintTutPanel.transform, typeof(Text));
+            anim.hintTutText1 = Panel("hintTutText1", anim.hintTutPanel.transform, typeof(Text), typeof(LocalizedText));
+            anim.hintTutText1.GetComponent<LocalizedText>().Key = "HINT_TUTORIAL_TXT1";
             anim.hintTutText2 = Panel("hintTutText2", anim.hintTutPanel.transform, typeof(Text));
-            anim.CanvasFastModeEffect = Panel("CanvasFastModeEffect", canvas);
+            // Fast mode's interface, shown while fast mode is on: its menu, its game header, the
+            // count down (a text under its first child, looked up while it is shown), the revive offer.
             fast.canvas_MainFastMode = Panel("canvas_MainFastMode", canvas);
+            Transform fastCanvas = fast.canvas_MainFastMode.transform;
+            anim.CanvasFastModeEffect = Panel("CanvasFastModeEffect", fastCanvas);
+            Transform fastMenu = Panel("CanvasFastMode", fastCanvas, typeof(RectTransform)).transform;
+            Texts(fastMenu, null, "TextHighScore", "txtDailyRank");
+            Transform fastGame = Panel("CanvasFastModeInGame", fastCanvas, typeof(RectTransform)).transform;
+            Texts(fastGame, null, "scoreText", "levelText", "fastLevelUpText");
+            Transform countDown = Obj("CanvasFastModeCountDown", fastCanvas, typeof(RectTransform)).transform;
+            Obj("CountDownText", Obj("CountDown", countDown, typeof(RectTransform)).transform, typeof(Text));
+            Panel("CanvasFastModeCalibrations", fastCanvas, typeof(RectTransform));
+            Transform revive = Panel("CanvasRevive", fastCanvas, typeof(RectTransform)).transform;
+            Obj("ImgReviveYesBtn", revive, typeof(Image), typeof(Button));
+            Obj("ImgReviveNoBtn", revive, typeof(Image), typeof(Button));
 
             // The shop, its tabs and its price labels.
             GameObject shopCanvas = Panel("CanvasShop", canvas);
@@ -290,8 +324,16 @@ namespace Host
             shop.Canvas_NoAds = Obj("Canvas_NoAds", shopCanvas.transform, typeof(RectTransform));
             shop.Canvas_Bundles = Obj("Canvas_Bundles", shopCanvas.transform, typeof(RectTransform));
             shop.Canvas_VIP = Obj("Canvas_VIP", shopCanvas.transform, typeof(RectTransform));
-            foreach (System.Reflection.FieldInfo f in typeof(ShopUIController).GetFields().Where(f => f.FieldType == typeof(Text) && f.GetValue(shop) == null))
-                Obj(f.Name, shopCanvas.transform, typeof(Text));
+            Image Tab(string name) => Obj(name, shopCanvas.transform, typeof(Image), typeof(Button)).GetComponent<Image>();
+            shop.VIPButton = Tab("TabVIP");
+            shop.NoAdsButton = Tab("TabNoAds");
+            shop.HintButton = Tab("TabHints");
+            shop.HotDealButton = Tab("TabHotDeals");
+            shop.VIPButtonTransform = (RectTransform)shop.VIPButton.transform;
+            shop.NoAdsButtonTransform = (RectTransform)shop.NoAdsButton.transform;
+            shop.HintButtonTransform = (RectTransform)shop.HintButton.transform;
+            shop.HotDealButtonTransform = (RectTransform)shop.HotDealButton.transform;
+            Texts(shopCanvas.transform, null, typeof(ShopUIController).GetFields().Where(f => f.FieldType == typeof(Text) && f.GetValue(shop) == null).Select(f => f.Name).ToArray());
 
             // The menu: its buttons are the children of menuButtonsParent, spread on a circle.
             anim.canvasMenu = Panel("canvasMenu", canvas);
@@ -308,6 +350,7 @@ namespace Host
             menu.btnResetBlocks = Obj("btnResetBlocks", buttons, typeof(Image), typeof(Button));
             menu.btnShop = Obj("btnShop", buttons, typeof(Image), typeof(Button));
             menu.btnRestorePurchase = Obj("btnRestorePurchase", buttons, typeof(Image), typeof(Button));
+            anim.shopButton = menu.btnShop;
         }
 
         /// <summary>The particle prefabs ParticleGenerator spawns, with the components and children it takes from them.</summary>
@@ -357,6 +400,13 @@ namespace Host
         static GameObject Prefab(string name, params Type[] components)
         {
             return Obj(name, prefabs, components);
+        }
+
+        /// <summary>Texts under parent named after the fields that show them (the fill wires them by name), with another component if given.</summary>
+        static void Texts(Transform parent, Type other, params string[] names)
+        {
+            foreach (string name in names)
+                Obj(name, parent, other == null ? new[] { typeof(Text) } : new[] { typeof(Text), other });
         }
 
         /// <summary>A bubble effect of fast mode: a particle system with a child one, gone once both have played (BubbleKiller).</summary>

@@ -16,5 +16,49 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
             return dir;
         }
+
+        /// <summary>A launch on a new device, then the host's commands; returns what was printed.</summary>
+        public static string Play(params string[] commands)
+        {
+            NewDataDir();
+            return Continue(commands);
+        }
+
+        /// <summary>A launch on the same device (the same saved data), then the host's commands.</summary>
+        public static string Continue(params string[] commands)
+        {
+            return Capture(() =>
+            {
+                Host.Program.Start();
+                foreach (string command in commands)
+                    Host.Program.Run(command);
+            });
+        }
+
+        /// <summary>More commands in the session already running.</summary>
+        public static string Then(params string[] commands)
+        {
+            return Capture(() =>
+            {
+                foreach (string command in commands)
+                    Host.Program.Run(command);
+            });
+        }
+
+        static string Capture(Action session)
+        {
+            StringWriter output = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                Host.Program.InFrames(session);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
     }
 }
