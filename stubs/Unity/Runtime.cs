@@ -81,7 +81,11 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine("[error] " + message); }
-        public static void LogException(Exception exception) { Console.WriteLine("[exception] " + exception); }
+        public static void LogException(Exception exception)
+        {
+            string at = exception.StackTrace?.Split('\n')[0].Trim();
+            Console.WriteLine("[exception] " + exception.GetType().Name + ": " + exception.Message + " " + at);
+        }
     }
 
     /// <summary>Kept in one JSON file, persistentDataPath/playerprefs.json, written on every change.</summary>

@@ -1,5 +1,6 @@
 using System.IO;
 using DataStoredOnDevice;
+using GooglePlayGames.BasicApi.SavedGame;
 using Xunit;
 
 namespace Game.Tests
@@ -37,6 +38,27 @@ namespace Game.Tests
             Assert.True(File.Exists(Path.Combine(dir, "Hints.dat")));
             Assert.Equal(17, GameData.Hints);
             Assert.Equal(12, GameData.ProgressWorld3);
+        }
+
+        [Fact]
+        public void CloudSaveBytes_ParseBackToTheSameProgress_ThroughPlayStoresLoad()
+        {
+            TestData.NewDataDir();
+            GameData.UnlockedWorlds = 3;
+            GameData.ProgressWorld1 = 51;
+            GameData.ProgressWorld2 = 51;
+            GameData.ProgressWorld3 = 17;
+            GameData.NotesPlayed = 420;
+            byte[] cloud = GameData.ToBytes;
+
+            TestData.NewDataDir();
+            UnityEngine.PlayerPrefs.SetInt("first_time_open_new", 1);
+            TestData.Continue("wait 5");
+            Assert.Equal(1, GameData.ProgressWorld3);
+            UnityEngine.Object.FindObjectOfType<PlayStore>().OnSavedGameLoaded(SavedGameRequestStatus.Success, cloud);
+
+            Assert.Equal(cloud, GameData.ToBytes);
+            Assert.Equal(17, GameData.ProgressWorld3);
         }
     }
 }
