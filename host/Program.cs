@@ -74,13 +74,34 @@ namespace Host
             scheduler.RunPending();
         }
 
+        static Dictionary<FieldInfo, object> launchStatics;
+
         /// <summary>Registers the scene builders and opens scene 0, as the player does at launch.</summary>
         public static void Start()
         {
             Engine.Reset();
+            FreshStatics();
             SceneManager.RegisterBuilder(0, Scenes.BuildSplash);
             SceneManager.RegisterBuilder(1, Scenes.BuildMain);
             SceneManager.LoadScene(0);
+        }
+
+        /// <summary>
+        /// A launch is a new process: the static fields of the game and the stand-ins' own state get
+        /// back the values they had at the first launch (tests start the game more than once in a
+        /// process; the stand-ins' public switches stay as a test set them).
+        /// </summary>
+        static void FreshStatics()
+        {
+            IEnumerable<FieldInfo> fields = new[] { typeof(InGameController).Assembly, typeof(Engine).Assembly }
+                .SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly && !(f.IsPublic && f.DeclaringType.Assembly == typeof(Engine).Assembly));
+            if (launchStatics == null)
+                launchStatics = fields.ToDictionary(f => f, f => f.GetValue(null));
+            else
+                foreach (KeyValuePair<FieldInfo, object> saved in launchStatics)
+                    saved.Key.SetValue(null, saved.Value);
         }
 
         public static void Frames(float seconds)

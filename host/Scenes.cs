@@ -35,16 +35,21 @@ namespace Host
             // are fetched here so scene 1's RemoteConfigSetter finds them.
             Obj("InitializeFirebase", null, typeof(InitializeFirebase));
             Obj("GameServicesInitializer", null, typeof(GameServicesInitializer));
+            // InitializeFirebase starts its download once the remote values are in.
             Obj("CrossPromoManager", null, typeof(CrossPromoManager));
             SplashLoader loader = Obj("SplashLoader", null, typeof(SplashLoader)).GetComponent<SplashLoader>();
             Obj("SplashAnimation", null, typeof(SplashAnimation));
 
             Transform canvas = Obj("Canvas", null, typeof(Canvas), typeof(RectTransform)).transform;
+            // The headphone hint the splash fades in; right-to-left languages move its two children.
+            Transform headphonePanel = Obj("headphonePanel", canvas, typeof(RectTransform)).transform;
+            Obj("headphone", headphonePanel, typeof(RectTransform), typeof(SpriteRenderer));
+            Obj("useHeadphone", headphonePanel, typeof(Text));
             GameObject consent = Panel("consentPanel", canvas, typeof(GDPR_Harmony));
             GameObject mainPanel = Obj("mainPanel", consent.transform, typeof(Image));
             Obj("txtConsent", mainPanel.transform, typeof(Text)).GetComponent<Text>().text =
                 "We and our partners use your data to show ads that match your interests. Do you agree?";
-            Obj("txtYesMainText", Panel("yesPanel", consent.transform, typeof(Image)).transform, typeof(Text));
+            Obj("txtYesMainText", Panel("yesPanel", consent.transform, typeof(Image)).transform, typeof(Text), typeof(ChangeRtlFont));
             Panel("noPanel", consent.transform, typeof(Image));
             GameObject loading = Panel("loadingPanel", consent.transform);
             Obj("loadingImage", loading.transform, typeof(Image));
@@ -58,7 +63,7 @@ namespace Host
             prefabs = Obj("Prefabs", null).transform;
             prefabs.gameObject.SetActive(false);
 
-            // Cameras: the board of 3 to 6 cells (interval 4) and the backgrounds (particles at
+            // Cameras: the board of up to 8 cells (interval 4) and the backgrounds (particles at
             // x ±30, light beams from y 68) fit a view 120 units high.
             GameObject main = Obj("Main Camera", null, typeof(Camera), typeof(LensAberrations), typeof(CameraEffects));
             main.tag = "MainCamera";
@@ -72,6 +77,7 @@ namespace Host
             // Controllers, in the order they wake: the bank and the note banks before the map and
             // the sounds that read them.
             Obj("LocalizationManager", null, typeof(LocalizationManager));
+            Obj("EventSystem", null, typeof(UnityEngine.EventSystems.EventSystem));
             Controller.ErrorController error = Obj("ErrorController", null, typeof(Controller.ErrorController)).GetComponent<Controller.ErrorController>();
             MusicController music = Obj("MusicController", null, typeof(MusicController)).GetComponent<MusicController>();
             music.NoteListPiano = Bank("Piano");
@@ -99,8 +105,10 @@ namespace Host
 
             WorldController world = Obj("WorldController", null, typeof(WorldController)).GetComponent<WorldController>();
             world.WorldBank = Resources.Load<WorldBank>("ScriptableObjects/WorldBank");
+            // The win effect runs before the board each frame, so the tap that wins a level does not also count as a tap that skips the effect.
+            GameObject animObject = Obj("AnimationController", null, typeof(WinAnimations));
             InGameController game = Obj("InGameController", null, typeof(InGameController)).GetComponent<InGameController>();
-            AnimationController anim = Obj("AnimationController", null, typeof(AnimationController), typeof(WinAnimations)).GetComponent<AnimationController>();
+            AnimationController anim = animObject.AddComponent<AnimationController>();
             MenuUIGlobalController menu = Obj("MenuUIGlobalController", null, typeof(MenuUIGlobalController)).GetComponent<MenuUIGlobalController>();
             ShopUIController shop = Obj("ShopUIController", null, typeof(ShopUIController)).GetComponent<ShopUIController>();
             InstrumentController instruments = Obj("InstrumentController", null, typeof(InstrumentController)).GetComponent<InstrumentController>();
@@ -178,6 +186,11 @@ namespace Host
             BuildPanels(canvas, anim, menu, shop, fast);
             error.pnlError = Panel("pnlError", canvas);
             Obj("txtErrorMessage", error.pnlError.transform, typeof(Text));
+            // No headphone hint here: the localization's panel is a hidden one with the two children
+            // right-to-left languages move.
+            Transform headphonePanel = Panel("headphonePanel", canvas, typeof(RectTransform)).transform;
+            Obj("headphone", headphonePanel, typeof(RectTransform));
+            Obj("useHeadphone", headphonePanel, typeof(Text));
         }
 
         /// <summary>The home map: the worlds strip (NewHomeController on "WorldsBG") with its tile prefabs, and the home buttons.</summary>
@@ -187,7 +200,8 @@ namespace Host
             world.canvas_ZenButtons = Obj("canvas_ZenButtons", canvas, typeof(RectTransform));
             Transform zen = world.canvas_ZenButtons.transform;
             Obj("worldsUIPanel", Obj("pnlWorld", zen, typeof(ScrollRect), typeof(WorldsScroll)).transform, typeof(RectTransform));
-            GameObject fastButton = Obj("FastModeButton", zen, typeof(FastModeButton), typeof(FastFocus));
+            GameObject fastButton = Obj("FastModeButton", zen, typeof(FastModeButton), typeof(FastFocus), typeof(Button));
+            fastButton.GetComponent<Button>().onClick.AddListener(world.OnBtn_FastMode_Clicked);
             fastButton.GetComponent<FastFocus>().enabled = false;
             Obj("buttonMain", fastButton.transform, typeof(Image));
             Obj("buttonProgress", fastButton.transform, typeof(Image));
@@ -240,7 +254,10 @@ namespace Host
         static void BuildInGame(Transform canvas, AnimationController anim, InGameController game, ShopUIController shop)
         {
             game.canvasHeader = Obj("canvasHeader", canvas, typeof(RectTransform));
+            // The header sits at the top of the screen and the tutorial lines at the bottom, off the
+            // board, so a tap on the board is not a tap on them (EventSystem).
             Transform header = Obj("InGameHeader", game.canvasHeader.transform, typeof(RectTransform)).transform;
+            header.localPosition = new Vector3(0f, 800f, 0f);
             Transform count = Obj("blockCount", header, typeof(RectTransform)).transform;
             Obj("imageBlockRemainCount", count, typeof(Image));
             Obj("txtBlockRemainCount", count, typeof(Text));
@@ -256,6 +273,7 @@ namespace Host
             anim.hintCountText = shop.txtHintcountInGame = hintCount;
 
             game.canvasTutorial = Obj("canvasTutorial", canvas, typeof(RectTransform));
+            game.canvasTutorial.transform.localPosition = new Vector3(0f, -700f, 0f);
             Obj("txtTutorial", game.canvasTutorial.transform, typeof(Text));
             anim.txtHint = Obj("txtHintText", game.canvasTutorial.transform, typeof(Text)).GetComponent<Text>();
             anim.ahsantObject = Panel("ahsantObject", canvas, typeof(Text), typeof(Ahsant));
@@ -298,6 +316,7 @@ namespace Host
             Obj("TransitionImageWtW", anim.canvasTransitionImageWtW.transform, typeof(Image));
             anim.UnlockWorldPanel = Panel("UnlockWorldPanel", canvas, typeof(Image));
             anim.hintTutPanel = Panel("hintTutPanel", canvas);
+            anim.hintTutPanel.transform.localPosition = new Vector3(0f, 600f, 0f);
             anim.hintTutText1 = Panel("hintTutText1", anim.hintTutPanel.transform, typeof(Text), typeof(LocalizedText));
             anim.hintTutText1.GetComponent<LocalizedText>().Key = "HINT_TUTORIAL_TXT1";
             anim.hintTutText2 = Panel("hintTutText2", anim.hintTutPanel.transform, typeof(Text));
@@ -310,7 +329,7 @@ namespace Host
             Texts(fastMenu, null, "TextHighScore", "txtDailyRank");
             Transform fastGame = Panel("CanvasFastModeInGame", fastCanvas, typeof(RectTransform)).transform;
             Texts(fastGame, null, "scoreText", "levelText", "fastLevelUpText");
-            Transform countDown = Obj("CanvasFastModeCountDown", fastCanvas, typeof(RectTransform)).transform;
+            Transform countDown = Panel("CanvasFastModeCountDown", fastCanvas, typeof(RectTransform)).transform;
             Obj("CountDownText", Obj("CountDown", countDown, typeof(RectTransform)).transform, typeof(Text));
             Panel("CanvasFastModeCalibrations", fastCanvas, typeof(RectTransform));
             Transform revive = Panel("CanvasRevive", fastCanvas, typeof(RectTransform)).transform;
@@ -333,7 +352,11 @@ namespace Host
             shop.NoAdsButtonTransform = (RectTransform)shop.NoAdsButton.transform;
             shop.HintButtonTransform = (RectTransform)shop.HintButton.transform;
             shop.HotDealButtonTransform = (RectTransform)shop.HotDealButton.transform;
-            Texts(shopCanvas.transform, null, typeof(ShopUIController).GetFields().Where(f => f.FieldType == typeof(Text) && f.GetValue(shop) == null).Select(f => f.Name).ToArray());
+            // Each tab's labels are on its own canvas, so only the open tab's prices show; the
+            // full-screen VIP prices are on the VIP offer and the next world's price on its unlock panel.
+            foreach (string name in typeof(ShopUIController).GetFields().Where(f => f.FieldType == typeof(Text) && f.GetValue(shop) == null).Select(f => f.Name))
+                Obj(name, (name.Contains("Bundle") ? shop.Canvas_Bundles : name.Contains("NoAds") ? shop.Canvas_NoAds : name.Contains("Hint") ? shop.Canvas_Hints
+                    : name.EndsWith("VIPShop") ? shop.Canvas_VIP : name.EndsWith("VIPFullScreen") ? anim.canvasVIP : anim.canvasUnlockThis).transform, typeof(Text));
 
             // The menu: its buttons are the children of menuButtonsParent, spread on a circle.
             anim.canvasMenu = Panel("canvasMenu", canvas);

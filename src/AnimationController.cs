@@ -4507,11 +4507,11 @@ public class AnimationController : MonoBehaviour
 		yield return new WaitForSeconds(0.5f);
 
 		// The countdown text is looked up under the first child of the countdown canvas each time
-		// the countdown starts.
+		// the countdown starts, once the canvas is shown (inactive children are not searched).
+		CanvasFastModeCountDown.gameObject.SetActive(true);
 		CountDownText = (CanvasFastModeCountDown.GetChild(0).GetComponent<RectTransform>()).GetComponentInChildren<Text>(); ;
 		CountDownText.text = tickTockCount.ToString();
 		StartCoroutine(myCountDown(tickTockCount, tickTockTime));
-		CanvasFastModeCountDown.gameObject.SetActive(true);
 	}
 
 	public IEnumerator myCountDown(int tickTockCount, float tickTockTime)

@@ -1446,15 +1446,15 @@ public class ShopUIController : MonoBehaviour
 
             Bundle_InfiniteHints_NoAds_UnlockAllWorlds_OldPrice = (PlayerPrefs.GetFloat("NoAds1_price_float", 1.99f) +
                                                                    PlayerPrefs.GetFloat("UnlockAllworlds_price_float", 4.99f) +
-                                                                   PlayerPrefs.GetFloat("InfiniteHints_price_float", 19.99f)).ToString();
+                                                                   PlayerPrefs.GetFloat("InfiniteHints_price_float", 19.99f)).ToString("G7");
 
             Bundle_HintPackage4_NoAds_UnlockAllWorlds_OldPrice = (PlayerPrefs.GetFloat("NoAds1_price_float", 1.99f) +
                                                                   PlayerPrefs.GetFloat("UnlockAllworlds_price_float", 4.99f) +
-                                                                  PlayerPrefs.GetFloat("HintPackage4_price_float", 9.99f)).ToString();
+                                                                  PlayerPrefs.GetFloat("HintPackage4_price_float", 9.99f)).ToString("G7");
 
             Bundle_HintPackage3_NoAds_UnlockAllWorlds_OldPrice = (PlayerPrefs.GetFloat("NoAds1_price_float", 1.99f) +
                                                                   PlayerPrefs.GetFloat("UnlockAllworlds_price_float", 4.99f) +
-                                                                  PlayerPrefs.GetFloat("HintPackage3_price_float", 5.99f)).ToString();
+                                                                  PlayerPrefs.GetFloat("HintPackage3_price_float", 5.99f)).ToString("G7");
 
             //Replace the currency code with the symbol extracted from the dictionary
             string currencyCode = PlayerPrefs.GetString("currency_code_string", "€");

@@ -52,7 +52,7 @@ public class SplashAnimation : MonoBehaviour
                     // Alpha equals elapsed seconds, so the fade is fully opaque after one second.
                     headphone.color = new Color(1, 1, 1, fadeInTime);
                     useHeadphone.color = new Color(1, 1, 1, fadeInTime);
-                    if (fadeInTime >= 2.5f)
+                    if (fadeInTime >= 2.5f && !loader.consentPanel.activeSelf)
                     {
                         loader.async.allowSceneActivation = true;
                     }
@@ -62,8 +62,9 @@ public class SplashAnimation : MonoBehaviour
             if (Time.deltaTime < 0.1f)
             {
                 generalTime += Time.deltaTime;
-                // Activates the next scene after 5.5 seconds even if the mask never finishes.
-                if (generalTime >= 5.5f)
+                // Activates the next scene after 5.5 seconds even if the mask never finishes,
+                // unless the consent panel is open (it activates the scene once closed).
+                if (generalTime >= 5.5f && !loader.consentPanel.activeSelf)
                 {
                     loader.async.allowSceneActivation = true;
                 }

@@ -217,7 +217,8 @@ namespace UnityEngine
             if (type == typeof(Font)) return new Font(name);
             if (type == typeof(AudioClip)) return AudioClip.Create(name, 44100, 1, 44100, false);
             string text = FindText(path);
-            if (text == null) return null;
+            // Untyped, a font is known by its file (src/Resources/<path>.ttf, an empty placeholder).
+            if (text == null) return type == typeof(Object) && File.Exists(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".ttf")) ? new Font(name) : null;
             if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 ScriptableObject asset = ScriptableObject.CreateInstance(type);

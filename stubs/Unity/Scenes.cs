@@ -25,7 +25,15 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            fetch = url.StartsWith("file://") ? Task.Run(() => File.ReadAllBytes(new Uri(url).LocalPath)) : client.GetByteArrayAsync(url);
+            // A file of this machine is read at once, so it is done in the frame that asks for it. Files
+            // served from this machine name the program's folder "{BaseDirectory}", as in remote-config.json.
+            if (url.StartsWith("file://"))
+            {
+                fetch = new Task<byte[]>(() => File.ReadAllBytes(new Uri(url.Replace("{BaseDirectory}", AppContext.BaseDirectory)).LocalPath));
+                fetch.RunSynchronously(TaskScheduler.Default);
+            }
+            else
+                fetch = client.GetByteArrayAsync(url);
         }
         public bool isDone { get { return fetch.IsCompleted; } }
         public override bool keepWaiting { get { return !isDone; } }

@@ -116,7 +116,8 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public Sprite sprite;
+        /// <summary>A property, as in the engine: not filled when a scene is built, so an Image shows no sprite until one is set.</summary>
+        public Sprite sprite { get; set; }
         public float fillAmount = 1f;
         public bool fillClockwise = true;
     }

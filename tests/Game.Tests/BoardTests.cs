@@ -17,8 +17,7 @@ namespace Game.Tests
         /// <summary>A returning player on world 1 with this level to play taps the world on the map.</summary>
         static Board PlayLevel(int level)
         {
-            TestData.NewDataDir();
-            PlayerPrefs.SetInt("first_time_open_new", 1);
+            TestData.NewReturningDevice();
             GameData.ProgressWorld1 = level;
             TestData.Continue("wait 5", "click DragManager.OnPointerUp", "wait 3");
             return UnityEngine.Object.FindObjectOfType<InGameController>().board;

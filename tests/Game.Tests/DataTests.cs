@@ -51,8 +51,7 @@ namespace Game.Tests
             GameData.NotesPlayed = 420;
             byte[] cloud = GameData.ToBytes;
 
-            TestData.NewDataDir();
-            UnityEngine.PlayerPrefs.SetInt("first_time_open_new", 1);
+            TestData.NewReturningDevice();
             TestData.Continue("wait 5");
             Assert.Equal(1, GameData.ProgressWorld3);
             UnityEngine.Object.FindObjectOfType<PlayStore>().OnSavedGameLoaded(SavedGameRequestStatus.Success, cloud);

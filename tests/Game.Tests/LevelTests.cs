@@ -20,7 +20,7 @@ namespace Game.Tests
         /// <summary>A device whose world 1 goes on at this level, with hints enough that the one-time hint tutorial stays away.</summary>
         static InGameController StartWorld1(int level)
         {
-            TestData.NewDataDir();
+            TestData.NewReturningDevice();
             GameData.ProgressWorld1 = level;
             GameData.Hints = 5;
             TestData.Continue(StartNextLevel);

@@ -24,6 +24,14 @@ namespace Game.Tests
             return Continue(commands);
         }
 
+        /// <summary>A new device of a player who answered the consent before (the splash goes straight on).</summary>
+        public static string NewReturningDevice()
+        {
+            string dir = NewDataDir();
+            UnityEngine.PlayerPrefs.SetInt("first_time_open_new", 1);
+            return dir;
+        }
+
         /// <summary>A launch on the same device (the same saved data), then the host's commands.</summary>
         public static string Continue(params string[] commands)
         {

@@ -11,8 +11,7 @@ namespace Game.Tests
         [Fact]
         public void PreviewButtonOfALockedWorld_WithNoVideoToShow_ShowsTheAdNotAvailableMessage()
         {
-            TestData.NewDataDir();
-            PlayerPrefs.SetInt("first_time_open_new", 1);
+            TestData.NewReturningDevice();
             GameData.WorldProgress = 2;
             Appodeal.NoFill = true;
             try
