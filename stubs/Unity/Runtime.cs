@@ -54,7 +54,11 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        /// <summary>Android, or the device named by GAME_PLATFORM (e.g. IPhonePlayer).</summary>
+        public static RuntimePlatform platform
+        {
+            get { return Enum.TryParse(Environment.GetEnvironmentVariable("GAME_PLATFORM"), out RuntimePlatform p) ? p : RuntimePlatform.Android; }
+        }
         public static bool isEditor { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;
         public static string identifier { get { return "com.standin.mirrorpuzzle"; } }

@@ -169,14 +169,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RestoringPurchases_OnAndroid_LeavesItToTheStoreAndRestoresNothing()
+        public void RestoringPurchases_OnAnAppleDevice_RestoresNothingAndSaysSo()
         {
-            string output = Launch("wait 5", "click ShopUIController.OnBtnRestorePurchase", "wait 1", "show");
+            Environment.SetEnvironmentVariable("GAME_PLATFORM", "IPhonePlayer");
+            try
+            {
+                string output = Launch("wait 5", "click ShopUIController.OnBtnRestorePurchase", "wait 1", "show");
 
-            Assert.DoesNotContain("[store] restore", output);
-            Assert.DoesNotContain("txtMessageBox", output);
-            Assert.Equal(1, GameData.UnlockedWorlds);
-            Assert.False(GameData.IsNoAds);
+                Assert.Contains("[store] restore", output);
+                Assert.Contains("txtMessageBox: Your purchases have been restored.", output);
+                Assert.Equal(1, GameData.UnlockedWorlds);
+                Assert.False(GameData.IsNoAds);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
+            }
         }
 
         [Fact]
