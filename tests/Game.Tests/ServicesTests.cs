@@ -21,20 +21,23 @@ namespace Game.Tests
         static AnimationController Anim => UnityEngine.Object.FindObjectOfType<AnimationController>();
         static MenuUIGlobalController Menu => UnityEngine.Object.FindObjectOfType<MenuUIGlobalController>();
 
-        /// <summary>Taps every cell of the answer still empty, step after step, until the level is won.</summary>
+        /// <summary>Taps every cell of the answer still empty, step after step, until the level is won; then the win runs on.</summary>
         static string SolveLevel()
         {
             InGameController game = UnityEngine.Object.FindObjectOfType<InGameController>();
             Board board = game.board;
             string output = "";
-            for (int step = 0; step < 5 && (game.state == InGameController.State.InGame || game.state == InGameController.State.InTutorial); step++)
+            for (int pass = 0; pass < 4; pass++)
             {
-                foreach (Block cell in board.BlockList.Where(b => b.IsCorrectBlock && !b.UserActionState).ToList())
+                if (game.state == InGameController.State.InGame || game.state == InGameController.State.InTutorial)
                 {
-                    Vector3 p = board.Transform.position + new Vector3(board.xLow + cell.X * board.interval, board.yLow + cell.Y * board.interval, 0f);
-                    output += TestData.Then(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y), "wait 0.1");
+                    foreach (Block cell in board.BlockList.Where(b => b.IsCorrectBlock && !b.UserActionState).ToList())
+                    {
+                        Vector3 p = board.Transform.position + new Vector3(board.xLow + cell.X * board.interval, board.yLow + cell.Y * board.interval, 0f);
+                        output += TestData.Then(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", p.x, p.y), "wait 0.1");
+                    }
                 }
-                output += TestData.Then("wait 1");
+                output += TestData.Then("wait 2");
             }
             return output;
         }
@@ -138,14 +141,13 @@ namespace Game.Tests
         [Fact]
         public void RemoteConfig_ValuesReachGameDataAndPlayerPrefs_AndTheCrossPromoDownloadStartsFromItsURL()
         {
+            // The values are fetched during the splash and copied when the main scene wakes.
             TestData.NewReturningDevice();
-            Common.RemoteConfigs.RM_fm_ReviveTime = -999;
-            Common.RemoteConfigs.RM_type2NotifHour = -999;
-            Common.RemoteConfigs.RemoteConfig_TimeToShowRate_VIPVersion = -999;
+            TestData.Continue("wait 1");
             GameData.RM_fm_ReviveTime = 0f;
             GameData.RemoteConfig_Rate_VIPVersion = 0;
 
-            TestData.Continue("wait 5");
+            TestData.Then("wait 4");
             Assert.Equal(15f, GameData.RM_fm_ReviveTime);
             Assert.Equal(15, GameData.RemoteConfig_Rate_VIPVersion);
             Assert.Equal(72, PlayerPrefs.GetInt("RM_type2NotifHour", 0));
@@ -174,12 +176,15 @@ namespace Game.Tests
             Assert.Contains("[analytics] view_rewarded_1", video);
             Assert.Contains("[analytics] rewardedads_view", video);
 
+            // The store declines the player's purchase; the test approves it.
+            string buy = TestData.Then("click MenuUIGlobalController.OnBtnShop_Clicked True", "wait 2", "click ShopUIController.On_BtnBuyHintPackage_1_Clicked", "wait 1");
+            string product = Regex.Match(buy, @"\[store\] purchase (\S+) .*: declined").Groups[1].Value;
             StringWriter purchase = new StringWriter();
             TextWriter console = Console.Out;
             Console.SetOut(purchase);
             try
             {
-                UnityEngine.Purchasing.StandInStore.ApproveForTest(IAP.Purchaser.HintPackage_1_ProductIDConsumable);
+                UnityEngine.Purchasing.StandInStore.ApproveForTest(product);
             }
             finally
             {
@@ -191,7 +196,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Notifications_CancelTheLastLaunchsAndScheduleThreeLocalizedRemindersAtTheRemoteHours()
+        public void Notifications_ThreeLocalizedRemindersAtTheRemoteHours_CancelledByTheNextLaunch()
         {
             TestData.NewReturningDevice();
             PlayerPrefs.SetInt("RM_type1NotifHour", 5);

@@ -11,18 +11,10 @@ namespace Game.Tests
     {
         static AnimationController Anim => UnityEngine.Object.FindObjectOfType<AnimationController>();
 
-        /// <summary>A new device whose player has already answered the consent screen.</summary>
-        static string NewReturningDevice()
-        {
-            string dir = TestData.NewDataDir();
-            PlayerPrefs.SetInt("first_time_open_new", 1);
-            return dir;
-        }
-
         [Fact]
         public void Share_WritesAScreenshotAndSharesItWithTheLocalizedText()
         {
-            string dir = NewReturningDevice();
+            string dir = TestData.NewReturningDevice();
             string output = TestData.Continue("wait 5", "click ShareManager.SaveAndShareImage", "wait 2");
 
             string screenshot = Path.Combine(dir, "screenshot.png");
@@ -33,7 +25,7 @@ namespace Game.Tests
         [Fact]
         public void CrossPromo_DownloadedOnTheFirstLaunch_ShownOnTheNext_VisitOpensTheLink_ThenTheVIPOfferInsteadWhileTheBannerIsNotDue()
         {
-            NewReturningDevice();
+            TestData.NewReturningDevice();
             TestData.Continue("wait 5");
             Assert.Contains("<com.example.promoted>https://play.example/store/apps/details?id=com.example.promoted>1>", GameData.CrossPromo_CachedData);
             Assert.False(Anim.canvasCrossPromo.activeSelf);
@@ -77,7 +69,7 @@ namespace Game.Tests
         [Fact]
         public void Errors_AShownOneOpensTheMessageWithTheLocalizedGeneralError_OthersOnlyGoToAnalytics()
         {
-            NewReturningDevice();
+            TestData.NewReturningDevice();
             string quiet = TestData.Continue("wait 4", "click ErrorController.SubmitError XX1:quiet false");
             Assert.Contains("[analytics] ga error Error XX1:quiet", quiet);
             Assert.False(Anim.canvasMessageBox.activeSelf);

@@ -8,6 +8,12 @@ namespace Game.Tests
 {
     static class TestData
     {
+        /// <summary>The tests read the English texts, whatever the machine's language.</summary>
+        static TestData()
+        {
+            Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
+        }
+
         /// <summary>Points persistentDataPath at a new empty folder, as on a new device.</summary>
         public static string NewDataDir()
         {
