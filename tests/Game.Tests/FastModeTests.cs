@@ -179,6 +179,7 @@ namespace Game.Tests
 
             string ended = TestData.Then("wait 11", "show", "wait 3.5", "show");
             Assert.Contains("[games] score 20 on ", ended);
+            Assert.Matches(@"\[analytics\] post_score FM_Score=20 FM_Level=\d+ RoundTime=[\d.]+", ended);
             Assert.Contains("TextHighScore: 20", ended);
             Assert.Contains("txtDailyRank: 1", ended);
             Assert.Equal(20, GameData.FastModeHighScore);

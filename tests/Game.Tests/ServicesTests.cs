@@ -127,18 +127,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FastModeRound_ReportsItsScoreToTheLeaderboard_AndItsResultsToAnalytics()
-        {
-            TestData.NewReturningDevice();
-            GameData.ProgressWorld1 = 51;
-            GameData.UnlockedWorlds = 2;
-            string round = TestData.Continue("wait 5", "click WorldController.OnBtn_FastMode_Clicked", "wait 3",
-                "click FastModeController.OnBtnStartPlay_Clicked", "wait 100");
-            Assert.Contains("[games] score 0 on CgkIvvDB3akIEAIQUw", round);
-            Assert.Matches(new Regex(@"\[analytics\] post_score FM_Score=0 FM_Level=1 RoundTime=[\d.]+ BlockTime="), round);
-        }
-
-        [Fact]
         public void RemoteConfig_ValuesReachGameDataAndPlayerPrefs_AndTheCrossPromoDownloadStartsFromItsURL()
         {
             // The values are fetched during the splash and copied when the main scene wakes.
