@@ -38,12 +38,13 @@ namespace Game.Tests
             return dir;
         }
 
-        /// <summary>A launch on the same device (the same saved data), then the host's commands.</summary>
+        /// <summary>A launch on the same device (the same saved data), then the host's commands; the draws are seeded as with --seed.</summary>
         public static string Continue(params string[] commands)
         {
             return Capture(() =>
             {
                 Host.Program.Start();
+                UnityEngine.Random.InitState(1);
                 foreach (string command in commands)
                     Host.Program.Run(command);
             });
