@@ -126,6 +126,7 @@ namespace Graphics
 
                         GameObject gob = Instantiate(partObject2, transform);
                         gob.transform.localPosition += transform.position;
+                        gob.GetComponent<ParticleSmilingPond>().StartFromGenerator(this, isNewWorld);
 
                         particlesList.Add(gob);
 
