@@ -112,6 +112,10 @@ namespace Host
             MenuUIGlobalController menu = Obj("MenuUIGlobalController", null, typeof(MenuUIGlobalController)).GetComponent<MenuUIGlobalController>();
             ShopUIController shop = Obj("ShopUIController", null, typeof(ShopUIController)).GetComponent<ShopUIController>();
             InstrumentController instruments = Obj("InstrumentController", null, typeof(InstrumentController)).GetComponent<InstrumentController>();
+            // The instrument tiles' colours: chosen, at hand, locked (a locked tile is told by its colour).
+            instruments.selectedColor = Color.white;
+            instruments.notSelectedColor = new Color(1f, 1f, 1f, 0.6f);
+            instruments.lockColor = new Color(0.4f, 0.4f, 0.4f, 0.6f);
             FastModeController fast = Obj("FastModeController", null, typeof(FastModeController)).GetComponent<FastModeController>();
             FastMode.TimerController timer = Obj("TimerController", null, typeof(FastMode.TimerController)).GetComponent<FastMode.TimerController>();
             timer.ITEM_TIME_MIN_TIME = 3f;
@@ -235,8 +239,9 @@ namespace Host
             Obj("PlayImage", t, typeof(Image));
             Obj("LockImage", t, typeof(Image));
             Obj("WorldProgress", t, typeof(Text));
-            Obj("ProgressLineTop", t, typeof(Image));
-            Obj("ProgressLineDown", t, typeof(Image));
+            // The progress bars start empty.
+            Obj("ProgressLineTop", t, typeof(Image)).GetComponent<Image>().fillAmount = 0f;
+            Obj("ProgressLineDown", t, typeof(Image)).GetComponent<Image>().fillAmount = 0f;
             Obj("WorldPercent", t, typeof(Text));
             GameObject preview = Obj("Preview", t, typeof(Image), typeof(Button));
             Obj("PreviewIcon", preview.transform, typeof(Image));
