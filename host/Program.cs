@@ -133,6 +133,9 @@ namespace Host
                     case "click":
                         Click(w[1], w.Skip(2).ToArray());
                         break;
+                    case "drag":
+                        Drag(F(w[1]));
+                        break;
                     case "press":
                         GameObject.FindObjectsOfType<Button>().First(b => b.gameObject.name == w[1]).onClick.Invoke();
                         break;
@@ -168,17 +171,42 @@ namespace Host
 
         static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-        /// <summary>Calls a public method of the scene's component of that type, as a wired UI button does.</summary>
+        /// <summary>Calls a public method of the scene's component of that type, as a wired UI button does; never a purchase grant.</summary>
         static void Click(string target, string[] args)
         {
             int dot = target.LastIndexOf('.');
             string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
             MonoBehaviour component = GameObject.FindObjectsOfType<MonoBehaviour>().First(c => c.GetType().Name == typeName || c.GetType().FullName == typeName);
+            if (methodName.StartsWith("Bought_") && (component is ShopUIController || component is InstrumentController))
+            {
+                Console.WriteLine("[host] " + target + ": refused, the store grants purchases (Purchaser.ProcessPurchase)");
+                return;
+            }
             MethodInfo m = component.GetType().GetMethods().First(x => x.Name == methodName && x.GetParameters().Length >= args.Length
                 && x.GetParameters().Skip(args.Length).All(p => p.HasDefaultValue));
             ParameterInfo[] ps = m.GetParameters();
             object[] values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
             m.Invoke(component, values);
+        }
+
+        /// <summary>
+        /// A horizontal finger drag of dx canvas units on the world map: the event trigger of pnlWorld
+        /// calls DragManager at the drag's start and end, and its ScrollRect moves its content
+        /// (worldsUIPanel) with the finger while horizontal.
+        /// </summary>
+        static void Drag(float dx)
+        {
+            ScrollRect scroll = GameObject.FindObjectOfType<ScrollRect>();
+            DragManager dragManager = GameObject.FindObjectOfType<DragManager>();
+            dragManager.OnBeginDrag();
+            for (int i = 0; i < 10; i++)
+            {
+                if (scroll.horizontal)
+                    scroll.transform.GetChild(0).localPosition += new Vector3(dx / 10f, 0f, 0f);
+                Frame();
+            }
+            dragManager.OnPointerUp();
+            Frame();
         }
 
         static object Convert(string s, Type t)
@@ -195,7 +223,7 @@ namespace Host
         {
             FastModeController fast = GameObject.FindObjectOfType<FastModeController>();
             Board board = fast != null && fast.board != null && fast.board.gameObject && fast.board.gameObject.activeInHierarchy ? fast.board : GameObject.FindObjectOfType<InGameController>()?.board;
-            if (board == null || !board.gameObject)
+            if (board == null || !board.gameObject || !board.gameObject.activeInHierarchy)
                 return "no board\n";
             StringBuilder sb = new StringBuilder();
             for (int j = board.yPossiblities - 1; j >= 0; j--)

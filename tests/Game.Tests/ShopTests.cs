@@ -99,6 +99,9 @@ namespace Game.Tests
             // A locked instrument's details panel, then its buy button.
             output += TestData.Then("click ShopUIController.On_BtnCloseShop_Clicked", "click InstrumentController.On_BtnGuitar_Clicked false", "wait 1", "show",
                 "click InstrumentController.On_Click_BuyInstrument", "wait 1", "show");
+            // The grants themselves are the store's answer alone: the host's click refuses them.
+            output += TestData.Then("click ShopUIController.Bought_HintPackage 500", "click ShopUIController.Bought_NoAds", "click ShopUIController.Bought_VIP 1",
+                "click InstrumentController.Bought_Guitar false");
 
             string[] products =
             {
@@ -198,6 +201,18 @@ namespace Game.Tests
             Assert.Contains("instrumentUnlockConditionTextSmall: Solve 10 levels to unlock the pan flute.", locked);
             Assert.Equal(0, GameData.Instrument);
             Assert.Contains("unlockDescText: You unlocked the pan flute!", unlocked);
+        }
+
+        [Fact]
+        public void BackOnTheMap_AnUnlockedPanFluteIsNotAnnouncedAgain_WhileTheLockedSanturBarFills()
+        {
+            Launch(() => { GameData.ProgressWorld1 = 12; PlayerPrefs.SetInt("HintTutorialShown", 1); }, "wait 5", "click WorldController.StartGameInCurrentWorld", "wait 3");
+            InstrumentController instruments = UnityEngine.Object.FindObjectOfType<InstrumentController>();
+            float santur = instruments.SanturProgressImage.fillAmount;
+            string back = Play(2) + TestData.Then("click MenuUIGlobalController.OnToggleMenuClicked", "wait 1", "click InGameController.OnclickBackToMenu", "wait 6", "show");
+
+            Assert.DoesNotContain("You unlocked the pan flute!", back);
+            Assert.True(instruments.SanturProgressImage.fillAmount > santur);
         }
 
         [Fact]

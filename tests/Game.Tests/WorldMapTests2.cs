@@ -139,9 +139,10 @@ namespace Game.Tests
         [Fact]
         public void WorldPreview_OneTapAsksForOneVideo_PlaysTheLockedWorldWithoutSaving_AndReturnsAtItsFirstPLevel()
         {
-            // The cloud load refreshes the map (as PlayStore does) before the player taps the preview.
+            // The cloud load refreshes the map (as PlayStore does) before the player drags to world 2 and taps its preview.
             TestData.Play(ToTheMap);
-            TestData.Then("click NewHomeController.RefreshWorldUIsView", "click NewHomeController.GoToCurrentworld 2", "wait 4");
+            string world2 = TestData.Then("click NewHomeController.RefreshWorldUIsView", "drag -1300", "wait 4");
+            Assert.DoesNotContain("[exception]", world2);
             string video = TestData.Then("press Preview", "wait 3");
             Assert.Single(Regex.Matches(video, @"\[ads\] rewarded video"));
             Assert.Equal(2, Game.currentWorldID);
