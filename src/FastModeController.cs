@@ -1221,7 +1221,7 @@ public class FastModeController : MonoBehaviour
             // First throws when no world has the ID in WorldProgress; it is caught and going home
             // stops.
             worldController.currentWorld = worldController.WorldBank.Worlds.First(w => w.ID == GameData.WorldProgress);
-            animationController.newHomeController.Instant_GoToCurrentworld(worldController.currentWorld.ID);
+            worldController.newWorlds.Instant_GoToCurrentworld(worldController.currentWorld.ID);
             animationController.ShowTransitionFastToWorld();
         }
         catch (Exception ex)

@@ -44,12 +44,7 @@ namespace Controller
         private void Awake()
         {
             // NewHomeController.Awake builds the map from the bank and AnimationController.Start
-            // reads currentWorld, so both are set here, before any Start. A bank with no list is
-            // a blank placeholder, not the asset.
-            if (WorldBank == null || WorldBank.Worlds == null)
-            {
-                WorldBank = Resources.Load<WorldBank>("ScriptableObjects/WorldBank");
-            }
+            // reads currentWorld, so it is set here, before any Start.
             currentWorld = WorldBank.Worlds.First(w => w.ID == GameData.WorldProgress);
             state = State.LoadWorldMenu;
         }

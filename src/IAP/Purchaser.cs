@@ -1183,7 +1183,7 @@ namespace IAP
                             {
                                 for (int i = DataStoredOnDevice.GameData.WorldProgress + 1; i <= 24; i++)
                                 {
-                                    shopUIController.animationControler.newHomeController.ShowUnlockAnimSecondPart(i, true);
+                                    WorldController.newWorlds.ShowUnlockAnimSecondPart(i, true);
                                 }
                             }
                             WorldController.state = Controller.WorldController.State.WorldChanging;
