@@ -163,39 +163,6 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                float r12 = 2f * (y * z - w * x);
-                float ex, ey, ez;
-                if (Math.Abs(r12) < 0.999999f)
-                {
-                    ex = (float)Math.Asin(-r12);
-                    ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-                    ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-                }
-                else
-                {
-                    ex = (float)(r12 < 0f ? Math.PI / 2 : -Math.PI / 2);
-                    ey = (float)Math.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
-                    ez = 0f;
-                }
-                return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
-            }
-        }
-
-        static float Wrap(float degrees)
-        {
-            degrees %= 360f;
-            if (degrees < 0f)
-                degrees += 360f;
-            // Values a rounding step below a full turn read as 0 (and -0 as 0), so 90° steps come back whole.
-            if (degrees > 359.9999f || degrees == 0f)
-                degrees = 0f;
-            return degrees;
-        }
-
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static Quaternion FromToRotation(Vector3 from, Vector3 to)

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -13,8 +12,6 @@ namespace UnityEngine
         readonly int id = ++nextId;
         public string name;
         internal bool destroyed;
-
-        public int GetInstanceID() { return id; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -37,7 +34,6 @@ namespace UnityEngine
             else if (obj is Component c) Engine.DestroyComponent(c);
             else obj.destroyed = true;
         }
-        public static void DestroyImmediate(Object obj) { Destroy(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is Component c ? c.gameObject : target as GameObject;
@@ -99,7 +95,6 @@ namespace UnityEngine
             activeSelfField = value;
             if (was != activeInHierarchy) Engine.ActivationChanged(this, !was);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
@@ -186,7 +181,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
     }
 
     public class Behaviour : Component
@@ -211,22 +205,7 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.root == routine); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-
-        public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }
@@ -234,7 +213,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingOn;
         internal float resumeAt;

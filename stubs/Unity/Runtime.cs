@@ -83,7 +83,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine("[error] " + message); }
         public static void LogException(Exception exception)
         {
@@ -124,7 +123,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Set("__", null); }
         public static void Save() { }
         public static int GetInt(string key, int defaultValue = 0)
         {
@@ -155,7 +153,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public bool orthographic = true;
         public int cullingMask = -1;
-        public Color backgroundColor;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         public static Camera main
@@ -163,7 +160,7 @@ namespace UnityEngine
             get
             {
                 Camera[] all = FindObjectsOfType<Camera>();
-                return Array.Find(all, c => c.enabled && c.CompareTag("MainCamera")) ?? Array.Find(all, c => c.enabled);
+                return Array.Find(all, c => c.enabled && c.gameObject.tag == "MainCamera") ?? Array.Find(all, c => c.enabled);
             }
         }
 

@@ -49,15 +49,6 @@ namespace UnityEngine
             return t;
         }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-        public int GetSiblingIndex() { return parentField == null ? 0 : parentField.children.IndexOf(this); }
-        public void SetSiblingIndex(int index)
-        {
-            if (parentField == null) return;
-            parentField.children.Remove(this);
-            parentField.children.Insert(Mathf.Clamp(index, 0, parentField.children.Count), this);
-        }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
         public Vector3 position
         {
@@ -69,8 +60,6 @@ namespace UnityEngine
             get { return parentField == null ? localRotation : parentField.rotation * localRotation; }
             set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
         }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale); } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
