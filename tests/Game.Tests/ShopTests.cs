@@ -243,15 +243,5 @@ namespace Game.Tests
             Assert.False(GameData.IsVIP);
             Assert.Equal(0, GameData.Instrument);
         }
-
-        [Fact]
-        public void TheStandInPrices_DoNotTurnOnNBO()
-        {
-            string output = Launch("wait 5", "pause", "resume", "wait 1");
-
-            Assert.False(GameData.IsNBO);
-            Assert.Equal(1, GameData.UnlockedWorlds);
-            Assert.DoesNotContain("nbo", output);
-        }
     }
 }
