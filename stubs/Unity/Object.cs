@@ -205,7 +205,7 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }
 
     public class YieldInstruction { }
