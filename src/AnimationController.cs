@@ -279,7 +279,7 @@ public class AnimationController : MonoBehaviour
 	bool leaderboardAnim;
 	public RectTransform AchievementTransform;
 	bool achievementAnim;
-	bool googleSignInAnim;
+	public bool googleSignInAnim;
 	public bool shopPanelShowing;
 	int shopPanelShowingTime;
 	public bool shopPanelHiding;

@@ -58,7 +58,7 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
         Appodeal.setAutoCache(3, true);
         // A missing "result_gdpr" key reads as 0, so consent is passed as false until 1 has been
         // stored.
-        Appodeal.initialize(appKey_android, 131, PlayerPrefs.GetInt("result_gdpr") == 1);
+        Appodeal.initialize(Application.platform == RuntimePlatform.IPhonePlayer ? appKey_ios : appKey_android, 131, PlayerPrefs.GetInt("result_gdpr") == 1);
     }
 
     private void CheckForDisableIronsourceTestForCrash()
@@ -204,6 +204,7 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
             if (InGameController.state == InGameController.State.InGame)
             {
                 t_Zen_Interstitial = t_Zen_Interstitial + Time.deltaTime;
+                t_Zen_Played = t_Zen_Played + Time.deltaTime;
             }
            
         }
@@ -216,6 +217,7 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
                 if (fastModeController.FastMode_InGame_State == FastMode.FastMode_InGame_State.GameRunning)
                 {
                     t_Fast_Interstitial = t_Fast_Interstitial + Time.deltaTime;
+                    t_Fast_Played = t_Fast_Played + Time.deltaTime;
                 }
             }
          
@@ -233,6 +235,14 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
     private float t_Zen_Interstitial;
 
     private float t_Fast_Interstitial;
+
+    /// <summary>
+    /// Play time not yet added to the totals. Unlike the interstitial timers, these are cleared
+    /// each time they are added, so no second of play is counted twice.
+    /// </summary>
+    private float t_Zen_Played;
+
+    private float t_Fast_Played;
 
     public enum RewardedAd_Type
     {
@@ -284,13 +294,14 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
     }
 
     /// <summary>
-    /// Adds the current fast-mode timer to both play-time totals on every call. The timer itself is
-    /// cleared only when an ad is shown here or a rewarded video finishes.
+    /// Adds the fast-mode play time since the last call to both play-time totals. The interstitial
+    /// timer itself is cleared only when an ad is shown here or a rewarded video finishes.
     /// </summary>
     public bool ShowInterstitialVideo_FastMode()
     {
-        fastModePlayTimeD += t_Fast_Interstitial;
-        fastModePlayTime += t_Fast_Interstitial;
+        fastModePlayTimeD += t_Fast_Played;
+        fastModePlayTime += t_Fast_Played;
+        t_Fast_Played = 0f;
 
         // No-ads users still have their play time counted above before returning false.
         if (DataStoredOnDevice.GameData.IsNoAds)
@@ -340,15 +351,17 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
     }
 
     /// <summary>
-    /// Zen play time is only added to the totals once more than 50 levels have been played.
+    /// Zen play time since the last call is only added to the totals once more than 50 levels have
+    /// been played.
     /// </summary>
     public bool ShowInterstitialVideo(bool isPLevel)
     {
         if (DataStoredOnDevice.GameData.TotalLevelPlayed > 50)
         {
-            zenModePlayTimeD += t_Zen_Interstitial;
-            zenModePlayTime += t_Zen_Interstitial;
+            zenModePlayTimeD += t_Zen_Played;
+            zenModePlayTime += t_Zen_Played;
         }
+        t_Zen_Played = 0f;
 
         if (DataStoredOnDevice.GameData.IsNoAds)
         {
@@ -789,13 +802,15 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
     public void onRewardedVideoFinished(double amount, string name)
     {
         try {
-            zenModePlayTime += t_Zen_Interstitial;
-            zenModePlayTimeD += t_Zen_Interstitial;
+            zenModePlayTime += t_Zen_Played;
+            zenModePlayTimeD += t_Zen_Played;
             t_Zen_Interstitial = 0f;
+            t_Zen_Played = 0f;
 
-            fastModePlayTime += t_Fast_Interstitial;
-            fastModePlayTimeD += t_Fast_Interstitial;
+            fastModePlayTime += t_Fast_Played;
+            fastModePlayTimeD += t_Fast_Played;
             t_Fast_Interstitial = 0f;
+            t_Fast_Played = 0f;
             // Matching is by substring, so the _A and _B variants land in the same branch as the
             // plain name.
             if (name.Contains("reward_hint"))

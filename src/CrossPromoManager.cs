@@ -225,7 +225,7 @@ public class CrossPromoManager : MonoBehaviour {
     /// <summary>
     /// Each image URL is compared, after sanitizing, with the cached file name, and an unchanged
     /// image is not downloaded again. A texture left null, either unchanged or failed, is not
-    /// written to disk. CacheTexture still stores the new names and the new url and priority.
+    /// written to disk, and CacheTexture keeps its cached name; it stores the new url and priority.
     /// </summary>
     private IEnumerator DownloadAndCacheImages(string image_icon, string image_small, string image_large, string id, string appUrl, int priority)
     {
@@ -252,7 +252,7 @@ public class CrossPromoManager : MonoBehaviour {
         }
         else
         {
-            if (string.IsNullOrEmpty(image_icon) && logErrors) Debug.LogError("incorrect icon url: " + image_icon);
+            if (string.IsNullOrEmpty(image_icon)) { if (logErrors) Debug.LogError("incorrect icon url: " + image_icon); }
             else
             {
                 if (logDebug) Debug.Log("icon download start @ " + image_icon);
@@ -283,7 +283,7 @@ public class CrossPromoManager : MonoBehaviour {
         }
         else
         {
-            if (string.IsNullOrEmpty(image_small) && logErrors) Debug.LogError("incorrect small image url: " + image_small);
+            if (string.IsNullOrEmpty(image_small)) { if (logErrors) Debug.LogError("incorrect small image url: " + image_small); }
             else
             {
                 if (logDebug) Debug.Log("small image download start @ " + image_small);
@@ -314,7 +314,7 @@ public class CrossPromoManager : MonoBehaviour {
         }
         else
         {
-            if (string.IsNullOrEmpty(image_large) && logErrors) Debug.LogError("incorrect small image url: " + image_large);
+            if (string.IsNullOrEmpty(image_large)) { if (logErrors) Debug.LogError("incorrect small image url: " + image_large); }
             else
             {
                 if (logDebug) Debug.Log("small image download start @ " + image_large);
@@ -345,7 +345,7 @@ public class CrossPromoManager : MonoBehaviour {
 
     private string RemoveSpecialCharacters(string str)
     {
-        return Regex.Replace(str, "[^\\w\\d]", "");
+        return Regex.Replace(str ?? "", "[^\\w\\d]", "");
     }
 
     /// <summary>
@@ -354,9 +354,12 @@ public class CrossPromoManager : MonoBehaviour {
     /// </summary>
     private void CacheTexture(string image_icon, string image_small, string image_large, string id, string appUrl, int priority, Texture2D icon, Texture2D small, Texture2D large)
     { 
-        image_large = RemoveSpecialCharacters(image_large);
-        image_small = RemoveSpecialCharacters(image_small);
-        image_icon = RemoveSpecialCharacters(image_icon);
+        // An image that was not downloaded keeps the name already cached (none for a new app), so
+        // a failed download is tried again on the next launch.
+        RemoteImages cached = crossPromoImages.ContainsKey(id) ? crossPromoImages[id] : new RemoteImages("", "", "", id, appUrl, priority);
+        image_large = large != null ? RemoveSpecialCharacters(image_large) : cached.image_large;
+        image_small = small != null ? RemoveSpecialCharacters(image_small) : cached.image_small;
+        image_icon = icon != null ? RemoveSpecialCharacters(image_icon) : cached.image_icon;
 
         if (logDebug) Debug.Log("caching textures for bundle ID: " + id);
 
@@ -366,13 +369,14 @@ public class CrossPromoManager : MonoBehaviour {
         {
             bytes = icon.EncodeToPNG();
 
-            FileStream myFile = File.Open(Application.persistentDataPath + "/" + image_icon + ".jpg", FileMode.OpenOrCreate, FileAccess.Write);
+            FileStream myFile = File.Open(Application.persistentDataPath + "/" + image_icon + ".jpg", FileMode.Create, FileAccess.Write);
 
             BinaryWriter writer = new BinaryWriter(myFile);
 
             writer.Write(bytes);
 
             myFile.Close();
+            Destroy(icon);
 
             if (logDebug) Debug.Log("new file created: " + image_icon);
         }
@@ -381,13 +385,14 @@ public class CrossPromoManager : MonoBehaviour {
         {
             bytes = small.EncodeToPNG();
 
-            FileStream myFile = File.Open(Application.persistentDataPath + "/" + image_small + ".jpg", FileMode.OpenOrCreate, FileAccess.Write);
+            FileStream myFile = File.Open(Application.persistentDataPath + "/" + image_small + ".jpg", FileMode.Create, FileAccess.Write);
 
             BinaryWriter writer = new BinaryWriter(myFile);
 
             writer.Write(bytes);
 
             myFile.Close();
+            Destroy(small);
 
             if (logDebug) Debug.Log("new file created: " + image_small);
         }
@@ -396,13 +401,14 @@ public class CrossPromoManager : MonoBehaviour {
         {
             bytes = large.EncodeToPNG();
 
-            FileStream myFile = File.Open(Application.persistentDataPath + "/" + image_large + ".jpg", FileMode.OpenOrCreate, FileAccess.Write);
+            FileStream myFile = File.Open(Application.persistentDataPath + "/" + image_large + ".jpg", FileMode.Create, FileAccess.Write);
 
             BinaryWriter writer = new BinaryWriter(myFile);
 
             writer.Write(bytes);
 
             myFile.Close();
+            Destroy(large);
 
             if (logDebug) Debug.Log("new file created: " + image_large);
         }

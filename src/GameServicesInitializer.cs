@@ -69,6 +69,7 @@ public class GameServicesInitializer : MonoBehaviour {
 			PlayGamesPlatform.Activate();
 			SignIn ();
 		}
+		GP_loadedTime = DateTime.Now;
         Appodeal.disableLocationPermissionCheck();
         Appodeal.disableWriteExternalStoragePermissionCheck();        
     }
@@ -111,9 +112,10 @@ public class GameServicesInitializer : MonoBehaviour {
 					Authenticated
 				) {
 				// The same open call serves both loading and saving. This flag tells
-				// OnSavedGameOpened which branch to take, so it must be set before the call.
+				// OnSavedGameOpened which branch to take; the open's own callback sets it again, so a
+				// save opened meanwhile does not change it.
 				GP_isSaving = false;
-				((PlayGamesPlatform)Social.Active).SavedGame.OpenWithManualConflictResolution (GP_saveName, DataSource.ReadCacheOrNetwork, true, ResolveConfilict, OnSavedGameOpened);
+				((PlayGamesPlatform)Social.Active).SavedGame.OpenWithManualConflictResolution (GP_saveName, DataSource.ReadCacheOrNetwork, true, ResolveConfilict, (status, game) => { GP_isSaving = false; OnSavedGameOpened (status, game); });
 			}
 		}catch(Exception e){
 			GameAnalytics.NewErrorEvent(GAErrorSeverity.Error,"GSI103:" + e.Message);
@@ -183,7 +185,7 @@ public class GameServicesInitializer : MonoBehaviour {
 			}else{
 				// Merges field by field and keeps the higher value, after the range check. For
 				// example, "3:12:5" and "2:20:5" give "3:20:5". The result has as many fields as
-				// the original data.
+				// the original data; a field the unmerged data lacks counts as 1.
 				string[] proData = (resolved).Split (':');
 				resolved = System.Text.Encoding.Default.GetString (unmergedData);
 				string[] beeData = resolved.Split(':');
@@ -203,7 +205,7 @@ public class GameServicesInitializer : MonoBehaviour {
 						proArr [i] = 1;
 					}
 
-					if (Int32.TryParse(beeData[i], out beeArr[i])){
+					if (i < beeData.Length && Int32.TryParse(beeData[i], out beeArr[i])){
 						beeArr [i] = CheckForCorruption (beeArr [i], i);
 					} else {
 						beeArr [i] = 1;
@@ -327,9 +329,10 @@ public class GameServicesInitializer : MonoBehaviour {
     IEnumerator SaveDataToCloudDelay() {
 		yield return new WaitForEndOfFrame ();
 		if (Authenticated) {
-			// Set before opening, so OnSavedGameOpened writes instead of reads.
+			// Set before opening, and again by the open's own callback, so OnSavedGameOpened writes
+			// instead of reads.
 			GP_isSaving = true;
-			((PlayGamesPlatform)Social.Active).SavedGame.OpenWithManualConflictResolution (GP_saveName, DataSource.ReadCacheOrNetwork, true, ResolveConfilict, OnSavedGameOpened);
+			((PlayGamesPlatform)Social.Active).SavedGame.OpenWithManualConflictResolution (GP_saveName, DataSource.ReadCacheOrNetwork, true, ResolveConfilict, (status, game) => { GP_isSaving = true; OnSavedGameOpened (status, game); });
 		}
 	}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using Firebase.RemoteConfig;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -26,7 +27,8 @@ public class InitializeFirebase : MonoBehaviour
             // The continuation may run on a worker thread, so everything after it, including the
             // fetch, runs off the main thread.
             Firebase.FirebaseApp.CheckAndFixDependenciesAsync().ContinueWith(task => {
-                dependencyStatus = task.Result;
+                // A faulted check reads as unavailable, so it is logged below.
+                dependencyStatus = task.IsFaulted ? Firebase.DependencyStatus.UnavailableOther : task.Result;
                 if (dependencyStatus == Firebase.DependencyStatus.Available)
                 {
                     FirebaseAnalyticsController.IsInitialized = true;
@@ -57,12 +59,14 @@ public class InitializeFirebase : MonoBehaviour
     {
         DebugLog("######## Initialized");
         isFirebaseInitialized = true;
-        FetchDataAsync();
+        // What the fetch's continuation throws is logged here instead of staying in the task.
+        FetchDataAsync().ContinueWith(task => GameAnalytics.NewErrorEvent(GAErrorSeverity.Error, "InitializeFirebase: " + task.Exception.GetBaseException().Message), TaskContinuationOptions.OnlyOnFaulted);
     }
 
     /// <summary>
-    /// Any key that is absent reads as the Remote Config default; float.Parse throws on an empty or
-    /// malformed string, which stops the rest of the assignments and the cross-promo download.
+    /// Any key that is absent reads as the Remote Config default. An empty or malformed float reads
+    /// as not set (see GetFloatValue), so the rest of the assignments and the cross-promo download
+    /// still run.
     /// </summary>
     public void SetRemoteConfigVariables()
     {
@@ -77,29 +81,27 @@ public class InitializeFirebase : MonoBehaviour
         RemoteConfigs.RM_sg_convertedUser_LevelsPlayed = Convert.ToInt32(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("sg_convertedUser_LevelsPlayed").LongValue);
 
         RemoteConfigs.RM_fm_GameTimerValue = Convert.ToInt32(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_GameTimerValue").LongValue);
-        // float.Parse uses the current culture, so on a device whose decimal separator is a comma,
-        // "1.5" may be read as 15 or rejected.
-        RemoteConfigs.RM_fm_EachBlockScore = float.Parse(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_EachBlockScore").StringValue);
-        RemoteConfigs.RM_fm_LevelUpExtraTime = float.Parse(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_LevelUpExtraTime").StringValue);
+        RemoteConfigs.RM_fm_EachBlockScore = GetFloatValue("fm_EachBlockScore");
+        RemoteConfigs.RM_fm_LevelUpExtraTime = GetFloatValue("fm_LevelUpExtraTime");
 
-        RemoteConfigs.RM_fm_Combo1Time = float.Parse(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_Combo1Time").StringValue);
-        RemoteConfigs.RM_fm_Combo1Alpha = float.Parse(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_Combo1Alpha").StringValue);
+        RemoteConfigs.RM_fm_Combo1Time = GetFloatValue("fm_Combo1Time");
+        RemoteConfigs.RM_fm_Combo1Alpha = GetFloatValue("fm_Combo1Alpha");
         RemoteConfigs.RM_fm_Combo1BlockCount = Convert.ToInt32(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_Combo1BlockCount").LongValue);
         RemoteConfigs.RM_fm_Combo1Advantega = Convert.ToInt32(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_Combo1Advantega").LongValue);
 
-        RemoteConfigs.RM_fm_Combo2Time = float.Parse(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_Combo2Time").StringValue);
-        RemoteConfigs.RM_fm_Combo2Alpha = float.Parse(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_Combo2Alpha").StringValue);
+        RemoteConfigs.RM_fm_Combo2Time = GetFloatValue("fm_Combo2Time");
+        RemoteConfigs.RM_fm_Combo2Alpha = GetFloatValue("fm_Combo2Alpha");
         RemoteConfigs.RM_fm_Combo2BlockCount = Convert.ToInt32(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_Combo2BlockCount").LongValue);
         RemoteConfigs.RM_fm_Combo2Advantega = Convert.ToInt32(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_Combo2Advantega").LongValue);
 
-        RemoteConfigs.RM_fm_LevelUpAlpha = float.Parse(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_LevelUpAlpha").StringValue);
-        RemoteConfigs.RM_fm_LevelUpPow = float.Parse(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_LevelUpPow").StringValue);
+        RemoteConfigs.RM_fm_LevelUpAlpha = GetFloatValue("fm_LevelUpAlpha");
+        RemoteConfigs.RM_fm_LevelUpPow = GetFloatValue("fm_LevelUpPow");
 
-        RemoteConfigs.RM_fm_PowerUpItemExtraTimeValue = float.Parse(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_PowerUpItemExtraTimeValue").StringValue);
+        RemoteConfigs.RM_fm_PowerUpItemExtraTimeValue = GetFloatValue("fm_PowerUpItemExtraTimeValue");
         RemoteConfigs.RM_fm_PowerUpItemTimeProbability = Convert.ToInt32(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_PowerUpItemTimeProbability").LongValue);
-        RemoteConfigs.RM_fm_NoPowerUpItemExtraTimeValue = float.Parse(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_NoPowerUpItemExtraTimeValue").StringValue);
+        RemoteConfigs.RM_fm_NoPowerUpItemExtraTimeValue = GetFloatValue("fm_NoPowerUpItemExtraTimeValue");
         RemoteConfigs.RM_fm_NoPowerUpItemTimeProbability = Convert.ToInt32(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_NoPowerUpItemTimeProbability").LongValue);
-        RemoteConfigs.RM_fm_ReviveTime = float.Parse(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("fm_ReviveTime").StringValue);
+        RemoteConfigs.RM_fm_ReviveTime = GetFloatValue("fm_ReviveTime");
         RemoteConfigs.RemoteConfig_Ads_Ratio = Convert.ToInt32(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("ads_ratio").LongValue);
         RemoteConfigs.RemoteConfig_Rate_MaybeLater = Convert.ToInt32(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("rate_maybelater").LongValue);
         RemoteConfigs.RemoteConfig_Rate_NoThanks = Convert.ToInt32(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue("rate_nothanks").LongValue);
@@ -138,6 +140,19 @@ public class InitializeFirebase : MonoBehaviour
 
     }
 
+
+    /// <summary>
+    /// Reads a float as the console writes it, with a dot, whatever the device's culture. An empty
+    /// or malformed value is logged and reads as -999, which RemoteConfigSetter takes for not set.
+    /// </summary>
+    float GetFloatValue(string key)
+    {
+        float value;
+        if (float.TryParse(Firebase.RemoteConfig.FirebaseRemoteConfig.GetValue(key).StringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            return value;
+        GameAnalytics.NewErrorEvent(GAErrorSeverity.Error, "InitializeFirebase: " + key + " is not a number");
+        return -999;
+    }
 
     /// <summary>
     /// Lists every Remote Config key through DebugLog, which logs nothing as it stands.

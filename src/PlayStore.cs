@@ -25,8 +25,9 @@ public class PlayStore : MonoBehaviour
     
     int levelsPlayedInOneSession = 0;
     /// <summary>
-    /// Load and save both open the same slot with the same callback. This flag, set just before
-    /// each open, is the only thing that tells OnSavedGameOpened whether to write or read.
+    /// Load and save both open the same slot with the same callback. Each open's own callback sets
+    /// this flag just before OnSavedGameOpened runs, so it tells whether to write or read even when
+    /// a load and a save are open at once.
     /// </summary>
     bool GP_isSaving;
     string GP_saveString;
@@ -204,7 +205,7 @@ public class PlayStore : MonoBehaviour
                 // Cleared before opening so the shared callback reads the slot instead of writing
                 // it. Passing true lets ResolveConfilict receive both byte arrays.
                 GP_isSaving = false;
-                ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithManualConflictResolution(GP_saveName, DataSource.ReadCacheOrNetwork, true, ResolveConfilict, OnSavedGameOpened);
+                ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithManualConflictResolution(GP_saveName, DataSource.ReadCacheOrNetwork, true, ResolveConfilict, (status, game) => { GP_isSaving = false; OnSavedGameOpened(status, game); });
 
             }
         }
@@ -293,9 +294,8 @@ public class PlayStore : MonoBehaviour
             }
             else // combine both saves
             {
-                // Both saves need at least 26 colon-separated fields. A shorter one throws inside
-                // the loop and lands in the catch, where no resolver call is made. Fields past the
-                // 26th are dropped from the result.
+                // A save with fewer than 26 colon-separated fields reads its missing fields as
+                // unreadable ones. Fields past the 26th are dropped from the result.
                 string[] saveDataArray0 = data.Split(':');
                 data = Encoding.Default.GetString(unmergedData);
                 string[] saveDataArray1 = data.Split(':');
@@ -305,7 +305,7 @@ public class PlayStore : MonoBehaviour
                 data = "";
                 for (int i = 0; i < GameDataArray0.Length; i++)
                 {
-                    if (int.TryParse(saveDataArray0[i], out GameDataArray0[i]))
+                    if (i < saveDataArray0.Length && int.TryParse(saveDataArray0[i], out GameDataArray0[i]))
                     {
                         GameDataArray0[i] = CheckForCorruption(GameDataArray0[i], i);
                     }
@@ -316,7 +316,7 @@ public class PlayStore : MonoBehaviour
                         GameDataArray0[i] = 1;
                     }
 
-                    if (int.TryParse(saveDataArray1[i], out GameDataArray1[i]))
+                    if (i < saveDataArray1.Length && int.TryParse(saveDataArray1[i], out GameDataArray1[i]))
                     {
                         GameDataArray1[i] = CheckForCorruption(GameDataArray1[i], i);
                     }
@@ -460,7 +460,7 @@ public class PlayStore : MonoBehaviour
         if (Authenticated == true)
         {
             GP_isSaving = true;
-            ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithManualConflictResolution(GP_saveName, DataSource.ReadCacheOrNetwork, true, ResolveConfilict, OnSavedGameOpened);
+            ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithManualConflictResolution(GP_saveName, DataSource.ReadCacheOrNetwork, true, ResolveConfilict, (status, game) => { GP_isSaving = true; OnSavedGameOpened(status, game); });
         }
     }
     #endregion
@@ -640,7 +640,7 @@ public class PlayStore : MonoBehaviour
 
                 // This is checked before the request so that no score load is made once it is
                 // unlocked. Rank under 2 means first place in the social collection.
-                if (GooglePlayGames.PlayGamesPlatform.Instance.GetAchievement("CgkIvvDB3akIEAIQEA").IsUnlocked == false)
+                if (GooglePlayGames.PlayGamesPlatform.Instance.GetAchievement("CgkIvvDB3akIEAIQEA") != null && GooglePlayGames.PlayGamesPlatform.Instance.GetAchievement("CgkIvvDB3akIEAIQEA").IsUnlocked == false)
                 {
                     GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("CgkIvvDB3akIEAIQTQ", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Social, LeaderboardTimeSpan.AllTime, (data) =>
                     {
@@ -1013,7 +1013,9 @@ public class PlayStore : MonoBehaviour
         }
         else
         {
-            SignIn();
+            // Waits for the sign-in's answer, so the leaderboard opens once signed in.
+            yield return StartCoroutine(SingInDelay());
+            yield return new WaitUntil(() => !animationController.googleSignInAnim);
             GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI();
         }
         
@@ -1055,14 +1057,14 @@ public class PlayStore : MonoBehaviour
     }
     /// <summary>
     /// Stores the player's daily rank on the fast-mode leaderboard, but only when the response is
-    /// valid.
+    /// valid and holds a score of the player's.
     /// </summary>
     public void GetDailyRank_FastModeLeaderboard()
     {
         try { 
         GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("CgkIvvDB3akIEAIQUw", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.Daily, (data) =>
         {
-            if (data.Valid == true)
+            if (data.Valid == true && data.PlayerScore != null)
             {
                 GameData.DailyRankFastMode = data.PlayerScore.rank;
             }

@@ -78,8 +78,9 @@ namespace Common
 					new NativeShare().AddFile(screenShotPath)
 					.SetSubject("Select an application").SetText(bodyText)
 					.Share();
-				} catch(Exception)
+				} catch(Exception e)
 				{
+					GameAnalyticsSDK.GameAnalytics.NewErrorEvent(GameAnalyticsSDK.GAErrorSeverity.Error, "ShareManager: " + e.Message);
 					isProcessing = false;
 					AnimationController.HideLoading();
 				}

@@ -118,7 +118,7 @@ namespace AppodealAds.Unity.Api
         public static void initialize(string appKey, int adTypes, bool hasConsent)
         {
             initialized = true;
-            Console.WriteLine("[ads] initialize types " + adTypes + ", consent " + hasConsent);
+            Console.WriteLine("[ads] initialize types " + adTypes + ", consent " + hasConsent + ", app key " + appKey);
             cache(adTypes);
         }
 

@@ -1,5 +1,7 @@
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
+using AppodealAds.Unity.Api;
 using Controller;
 using Controller.InGame;
 using DataStoredOnDevice;
@@ -200,6 +202,28 @@ namespace Game.Tests
             Assert.Contains("[games] score 30 on ", second);
             Assert.Contains("TextHighScore: 30", second);
             Assert.Equal(30, GameData.FastModeHighScore);
+        }
+
+        [Fact]
+        public void PlayTime_TwoRoundsWithNoAdShownAreEachCountedOnce()
+        {
+            Appodeal.NoFill = true; // no interstitial after a round, and no revive
+            try
+            {
+                PressFastModeButton(51);
+                StartRound();
+                TestData.Then("wait 64");
+                Random.InitState(2); // no power-up offer
+                StartRound();
+                string output = TestData.Then("wait 64", "pause");
+
+                Match time = Regex.Match(output, @"session_play_time TotalPlayTime=([\d.]+) ZenModePlayTime=[\d.]+ FastModePlayTime=([\d.]+)");
+                Assert.InRange(double.Parse(time.Groups[2].Value, CultureInfo.InvariantCulture), 110.0, double.Parse(time.Groups[1].Value, CultureInfo.InvariantCulture));
+            }
+            finally
+            {
+                Appodeal.NoFill = false;
+            }
         }
 
         [Fact]

@@ -66,6 +66,9 @@ namespace Game.Tests
             Assert.True(Menu.btnGooglePlayOff.activeSelf);
             Assert.Contains("[games] signed in as the local player", TestData.Then("click MenuUIGlobalController.GooglePlayOnOffToggle", "wait 1"));
             Assert.True(Menu.btnGooglePlayOn.activeSelf);
+            // Signed out, the leaderboard button signs in and then shows the leaderboards.
+            TestData.Then("click MenuUIGlobalController.GooglePlayOnOffToggle", "wait 1");
+            Assert.Contains("[games] show leaderboards", TestData.Then("click PlayStore.ShowLeaderBoardUI", "wait 1"));
 
             TestData.Then("key Escape", "wait 1");
             Assert.False(Anim.isMenuOpen);
@@ -142,6 +145,27 @@ namespace Game.Tests
             Assert.Equal(0.25f, PlayerPrefs.GetFloat("RM_BigRewardType1LaterPossibility", 0f));
             Assert.Equal(1, PlayerPrefs.GetInt("is_active_disable_ironsource_test_for_crash", 0));
             Assert.Contains("<com.example.promoted>", GameData.CrossPromo_CachedData);
+
+            // The console's values are written with a dot, read the same on a device that writes a comma; an
+            // empty value leaves its default, and the values after it and the cross-promo download still come.
+            string config = Path.Combine(AppContext.BaseDirectory, "remote-config.json");
+            string published = File.ReadAllText(config);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                File.WriteAllText(config, published.Replace("\"fm_LevelUpPow\": \"2\"", "\"fm_LevelUpPow\": \"\"").Replace("\"fm_ReviveTime\": \"15\"", "\"fm_ReviveTime\": \"12.5\""));
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                TestData.NewReturningDevice();
+                TestData.Continue("wait 5");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                File.WriteAllText(config, published);
+            }
+            Assert.Equal(2f, GameData.RM_fm_LevelUpPow);
+            Assert.Equal(12.5f, GameData.RM_fm_ReviveTime);
+            Assert.Contains("<com.example.promoted>", GameData.CrossPromo_CachedData);
         }
 
         [Fact]
@@ -181,6 +205,23 @@ namespace Game.Tests
             Assert.Contains("[analytics] in_app_purchase_hint_package1", purchase.ToString());
             Assert.Contains("[analytics] inapp_orders", purchase.ToString());
             Assert.Contains("[analytics] spent_1", purchase.ToString());
+        }
+
+        [Fact]
+        public void PlayTime_ASecondOfZenPlayIsCountedOnce_OverLevelsWithNoAdBetween()
+        {
+            // Before level 21 of world 1 no ad is shown, so the ads' own timer runs on over the levels.
+            TestData.NewReturningDevice();
+            GameData.ProgressWorld1 = 12;
+            GameData.Hints = 5;
+            GameData.TotalLevelPlayed = 60;
+            string output = TestData.Continue(PlayCurrentLevel);
+            for (int level = 0; level < 3; level++)
+                output += TestData.Then("wait 20") + SolveLevel() + TestData.Then("tap 0 0", "wait 4");
+            output += TestData.Then("pause");
+
+            Match time = Regex.Match(output, @"session_play_time TotalPlayTime=([\d.]+) ZenModePlayTime=([\d.]+)");
+            Assert.InRange(double.Parse(time.Groups[2].Value, CultureInfo.InvariantCulture), 60.0, double.Parse(time.Groups[1].Value, CultureInfo.InvariantCulture));
         }
 
         [Fact]

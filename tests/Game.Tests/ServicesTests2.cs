@@ -41,6 +41,22 @@ namespace Game.Tests
             TestData.Continue("wait 5");
             Assert.False(Anim.canvasCrossPromo.activeSelf);
             Assert.True(Anim.canvasVIP.activeSelf);
+
+            // An image that fails to download is downloaded on a later launch.
+            string dir = TestData.NewReturningDevice();
+            string image = Path.Combine(AppContext.BaseDirectory, "crosspromo", "promoted.png");
+            File.Move(image, image + ".away");
+            try
+            {
+                TestData.Continue("wait 5");
+            }
+            finally
+            {
+                File.Move(image + ".away", image);
+            }
+            Assert.Empty(Directory.GetFiles(dir, "*.jpg"));
+            TestData.Continue("wait 5");
+            Assert.NotEmpty(Directory.GetFiles(dir, "*.jpg"));
         }
 
         [Fact]
@@ -91,10 +107,22 @@ namespace Game.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("result_gdpr", 0));
             Assert.Equal(1, PlayerPrefs.GetInt("first_time_open_new", 0));
 
-            string returning = TestData.Continue("wait 3.5", "show");
+            Assert.Contains("app key YOUR_APPODEAL_ANDROID_APP_KEY", answered);
+
+            // The player's next launch is on an Apple device, whose app key the ads SDK gets.
+            Environment.SetEnvironmentVariable("GAME_PLATFORM", "IPhonePlayer");
+            string returning;
+            try
+            {
+                returning = TestData.Continue("wait 3.5", "show");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GAME_PLATFORM", null);
+            }
             Assert.DoesNotContain("txtConsent:", returning);
             Assert.Contains("WorldName: Dawn", returning);
-            Assert.Contains("[ads] initialize types 131, consent True", returning);
+            Assert.Contains("[ads] initialize types 131, consent True, app key YOUR_APPODEAL_IOS_APP_KEY", returning);
         }
     }
 }
