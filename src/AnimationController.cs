@@ -1017,7 +1017,7 @@ public class AnimationController : MonoBehaviour
 						}
 						if (fastModeController.enabled && fastModeController.FastModeState == FastMode.FastModeState.InGame)
 						{
-							pnlMenuImage.color = new Color(0, 0, 0, 0.36f - (float)menuClosingTime / 180);
+							pnlMenuImage.color = new Color(0, 0, 0, 1f - (float)menuClosingTime / 180);
 						}
 						else
 						{
@@ -2371,7 +2371,7 @@ public class AnimationController : MonoBehaviour
 						hintTutorialTime = 0;
 						hintAnimStepCounter++;
 					}
-					if (hintAnimStepCounter == 0)
+					else if (hintAnimStepCounter == 0)
 					{
 						if (hintTutorialTime > 40)
 						{

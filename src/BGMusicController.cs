@@ -360,7 +360,8 @@ public class BGMusicController : MonoBehaviour
                 }
 
                 
-                bgCurrentPitch = BG_FAST_PITCH - (BG_FAST_PITCH - bgHomePitch) * timeAdding / bgParametersChangingTransitionTime;
+                // Once the ramp has ended the fade-out has reset timeAdding, so the end pitch is home.
+                bgCurrentPitch = BG_FAST_PITCH - (BG_FAST_PITCH - bgHomePitch) * (isParametersChangingForGameOver ? timeAdding / bgParametersChangingTransitionTime : 1f);
                 mixer.SetFloat("BGPitch", bgCurrentPitch);
             }
             else if (isParametersChangingForRevive)
@@ -601,14 +602,15 @@ public class BGMusicController : MonoBehaviour
         bgFadeInTransitionTime = 0.01f;
         isParametersChangingForFast = true;
         
+        // Combo layers stay muted while the music is off.
         if (combo1Music.isPlaying)
         {
-            combo1Music.mute = false;
+            combo1Music.mute = !DataStoredOnDevice.GameData.MusicOn;
         }
 
         if (combo2Music.isPlaying)
         {
-            combo2Music.mute = false;
+            combo2Music.mute = !DataStoredOnDevice.GameData.MusicOn;
         }
     }
 

@@ -20,8 +20,8 @@ public class DragManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A drag counts only while the world controller is enabled and idle; in any other state the
-    /// pointer-up that follows is treated as a tap.
+    /// Every drag is flagged, so its pointer-up is never taken as a tap, even when the world
+    /// controller became idle during the drag.
     /// </summary>
     public void OnBeginDrag()
     {
@@ -36,10 +36,7 @@ public class DragManager : MonoBehaviour
         {
             newHomeController = GameObject.Find("WorldsBG").GetComponent<NewHomeController>();
         }
-        if (worldController.enabled && worldController.state == WorldController.State.WorldIdle)
-        {
-            isDragging = true;
-        }
+        isDragging = true;
     }
 
     public void OnPointerUp()

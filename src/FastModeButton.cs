@@ -26,10 +26,11 @@ public class FastModeButton : MonoBehaviour
 			}
 			else
 			{
-				// Snaps to the exact target, since the last step can overshoot it.
+				// Snaps to the exact target, since the last step can overshoot it. A full ring starts
+				// the unlock animations, with or without a world change.
 				this.buttonProgress.fillAmount = this.world1Progress;
 				this.fastModeProgressAnimation = false;
-				if (this.isWorldChanging)
+				if (this.world1Progress >= 1f)
 				{
 					this.StartOtherUnlockAnimations();
 				}

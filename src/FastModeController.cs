@@ -472,13 +472,13 @@ public class FastModeController : MonoBehaviour
             int newHighScore = scoreManager.CalculateLevelHighScore(fastModeScore);
             double sessionTime = Time.time - this.sessionTime;
             sessionTime = System.Math.Round(sessionTime, 2);
-            // Division by correctBlocksCount: with zero correct taps this float division gives
-            // Infinity or NaN, not an exception.
-            float averageTime = (float)(System.Math.Round(Time.time - this.sessionTime, 2) / correctBlocksCount);
+            // Division by correctBlocksCount, at least 1, so a round with no correct tap sends no
+            // Infinity or NaN.
+            float averageTime = (float)(System.Math.Round(Time.time - this.sessionTime, 2) / System.Math.Max(correctBlocksCount, 1));
             // Combo share in percent of correct taps. Example: 12 Combo1 taps out of 40 gives
             // 30.0.
-            var combo1Avg = (double)((float)Combo1Count / correctBlocksCount * 100.0f);
-            var combo2Avg = (double)((float)Combo2Count / correctBlocksCount * 100.0f);
+            var combo1Avg = (double)((float)Combo1Count / System.Math.Max(correctBlocksCount, 1) * 100.0f);
+            var combo2Avg = (double)((float)Combo2Count / System.Math.Max(correctBlocksCount, 1) * 100.0f);
             combo1Avg = System.Math.Round(combo1Avg, 2);
             combo2Avg = System.Math.Round(combo2Avg, 2);
             FirebaseAnalyticsController.SendEvent_FM_Round_Results(fastModeScore, newHighScore, sessionTime, System.Math.Round(averageTime, 2), combo1Avg, combo2Avg);
@@ -1693,6 +1693,7 @@ public class FastModeController : MonoBehaviour
         }
         else //else start new animation
         {
+            cumulativeSteps = 0;
             addTimeAmount = timeAmount;
             addTimeAnimTime = 0;
             addTime = true;

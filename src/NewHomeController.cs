@@ -459,9 +459,9 @@ public class NewHomeController : MonoBehaviour {
                 worldsUIList[i].RefreshThisWorldView();
                 if (Progress.GetProgressInWorld(i + 1) == 51) {
                     // The last world has no outgoing line, so the index is checked against
-                    // worldsLineList. Each call adds a new filled child under every line whose
-                    // world has progress 51.
-                    if (i < worldsLineList.Count) {
+                    // worldsLineList. A filled child is added under each line whose world has
+                    // progress 51 and that has none yet.
+                    if (i < worldsLineList.Count && worldsLineList[i].transform.childCount == 0) {
                         var newLine = Instantiate(worldLinesPrefab, worldsLineList[i].transform);
                         newLine.GetComponent<Image>().color = Color.white;
                         var rt = newLine.GetComponent<RectTransform>();

@@ -54,10 +54,10 @@ public class PlayBtnFocus : MonoBehaviour
                 }
                 else
                 {
-                    // These are per-frame steps. At 60 fps, a 1.5 s pulse raises scale by about
-                    // 0.63 and lowers alpha by 0.9.
-                    rt.localScale = new Vector3(rt.localScale.x + 0.007f, rt.localScale.y + 0.007f, 1);
-                    image.color = new Color(1, 1, 1, image.color.a - 0.01f);
+                    // Steps per second, so a 1.5 s pulse raises scale by about 0.63 and lowers
+                    // alpha by 0.9 at any frame rate.
+                    rt.localScale = new Vector3(rt.localScale.x + 0.42f * Time.deltaTime, rt.localScale.y + 0.42f * Time.deltaTime, 1);
+                    image.color = new Color(1, 1, 1, image.color.a - 0.6f * Time.deltaTime);
                 }
             }
             else

@@ -246,7 +246,7 @@ public class ScoreManager : MonoBehaviour
         try
         {
             // Returns the first level whose threshold is at least hs; a score above every
-            // threshold up to MAX_LEVEL falls back to level 1.
+            // threshold up to MAX_LEVEL is MAX_LEVEL.
             for (int i = 1; i <= MAX_LEVEL; i++)
             {
                 if (hs <= GetLevelUpScore(i))
@@ -254,7 +254,7 @@ public class ScoreManager : MonoBehaviour
                     return i;
                 }
             }
-            return 1;
+            return MAX_LEVEL;
         }
         catch (Exception e)
         {

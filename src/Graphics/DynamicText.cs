@@ -68,7 +68,7 @@ namespace Graphics
                 return;
             UICharInfo[] CharactersArray = textGenerator.GetCharactersArray();
 
-            if (underlineEnd <= underlineStart || underlineEnd < 0 || underlineStart < 0 || CharactersArray.Length == 0)
+            if (underlineEnd <= underlineStart || underlineEnd < 0 || underlineStart < 0 || underlineStart >= CharactersArray.Length)
                 return;
 
             // Clamps to the last character and overwrites the field, so the default 1000 means up

@@ -70,6 +70,7 @@ namespace Graphics
         {
             foreach (GameObject o in lines)
                 Destroy(o);
+            lines.Clear();
 
             fractal = Instantiate(line, transform);
             lines.Add(fractal);

@@ -805,8 +805,8 @@ namespace Graphics
 				else
 				{
 					// In the new-home preview, arts 2 and above share the rain cycle. Its parent
-					// is the transform saved when art 2 was chosen.
-					if(artSelector >= 2)
+					// is the transform saved when art 2 was chosen; until then there is no rain.
+					if(artSelector >= 2 && parentTransformSmilingPond != null)
 					{
                         part3Time += Time.deltaTime;
                         // The new-home rain runs as a repeating cycle: idle, normal burst, hard
@@ -943,8 +943,8 @@ namespace Graphics
                         }
 					}
                     // Preview jellyfish respawn every 10 seconds, three at a time, inside the
-                    // jelly parent saved in ChangeArt.
-                    if (artSelector >= 8)
+                    // jelly parent saved in ChangeArt once art 8 was chosen.
+                    if (artSelector >= 8 && parentTransformJelly != null)
                     {
                         jellyTime += Time.deltaTime;
                         if (jellyTime > 10)

@@ -163,6 +163,11 @@ namespace Game.Tests
             Assert.Equal(0f, comboParticles.emission.rateOverTime.constantMax);
             TapCorrectCells(1);
             Assert.StartsWith("FastCorrectCombo1", Fast.board.fastModeBubbles.Last(b => b != null).name); // the plain effect again
+
+            // Music turned off in the paused game stays off, combo layers too, when the game goes on.
+            TestData.Then("click MenuUIGlobalController.OnToggleMenuClicked", "wait 1", "click MenuUIGlobalController.SoundOnOffToggle", "wait 0.5",
+                "click MenuUIGlobalController.OnToggleMenuClicked", "wait 1");
+            Assert.All(Object.FindObjectOfType<BGMusicController>().GetComponents<AudioSource>(), music => Assert.True(music.mute));
         }
 
         [Fact]
@@ -205,7 +210,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PlayTime_TwoRoundsWithNoAdShownAreEachCountedOnce()
+        public void RoundResults_TwoRoundsWithNoAdShownAreEachCountedOnce_AScoreOverEveryLevelUpIsTheLastLevel()
         {
             Appodeal.NoFill = true; // no interstitial after a round, and no revive
             try
@@ -214,9 +219,12 @@ namespace Game.Tests
                 StartRound();
                 TestData.Then("wait 64");
                 Random.InitState(2); // no power-up offer
+                GameData.RM_fm_LevelUpAlpha = 0.0001f; // level 30 at 9 points: one cell passes them all
                 StartRound();
-                string output = TestData.Then("wait 64", "pause");
+                TapCorrectCells(1);
+                string output = TestData.Then("wait 70", "pause");
 
+                Assert.Contains("[analytics] post_score FM_Score=10 FM_Level=30 ", output);
                 Match time = Regex.Match(output, @"session_play_time TotalPlayTime=([\d.]+) ZenModePlayTime=[\d.]+ FastModePlayTime=([\d.]+)");
                 Assert.InRange(double.Parse(time.Groups[2].Value, CultureInfo.InvariantCulture), 110.0, double.Parse(time.Groups[1].Value, CultureInfo.InvariantCulture));
             }

@@ -143,6 +143,15 @@ namespace Game.Tests
             TestData.Play(ToTheMap);
             string world2 = TestData.Then("click NewHomeController.RefreshWorldUIsView", "drag -1300", "wait 4");
             Assert.DoesNotContain("[exception]", world2);
+            // World 2's ripples start at their full alpha, 0.2, whatever their delay.
+            float brightest = 0f;
+            for (int i = 0; i < 120; i++)
+            {
+                TestData.Then("wait 0.5");
+                foreach (Graphics.ParticleSmilingPond ripple in Object.FindObjectsOfType<Graphics.ParticleSmilingPond>())
+                    brightest = System.Math.Max(brightest, ripple.GetComponent<LineRenderer>().startColor.a);
+            }
+            Assert.InRange(brightest, 0.15f, 0.2f);
             string video = TestData.Then("press Preview", "wait 3");
             Assert.Single(Regex.Matches(video, @"\[ads\] rewarded video"));
             Assert.Equal(2, Game.currentWorldID);
