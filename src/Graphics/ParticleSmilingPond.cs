@@ -74,8 +74,8 @@ namespace Graphics
                 }
 
                 // Radius grows one unit per second from 1, and alpha fades from 0.2 at the end of
-                // the delay toward 0 as time nears maxTime + delay; only the first 90 points are rewritten, at 4-degree
-                // steps.
+                // the delay toward 0 as time nears maxTime + delay; only the first 90 points are
+                // rewritten, at 4-degree steps.
                 for (int i = 0; i < 90; i++)
                 {
                     linePos[i] = UtilitiesCurves.GetCircle(centerX + transform.parent.position.x, centerY + transform.parent.position.y, 1f + time - delay, i * 4);
