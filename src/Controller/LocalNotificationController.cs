@@ -49,9 +49,9 @@ namespace Controller
             try
             {
                 localizationManager = GameObject.Find("LocalizationManager").GetComponent<LocalizationManager>();
-                int nt1 = PlayerPrefs.GetInt("RM_type1NotifHour", 24); //24
-                int nt2 = PlayerPrefs.GetInt("RM_type2NotifHour", 72); //72
-                int nt3 = PlayerPrefs.GetInt("RM_type3NotifHour", 120); //120
+                int type1NotifHour = PlayerPrefs.GetInt("RM_type1NotifHour", 24); //24
+                int type2NotifHour = PlayerPrefs.GetInt("RM_type2NotifHour", 72); //72
+                int type3NotifHour = PlayerPrefs.GetInt("RM_type3NotifHour", 120); //120
 
                 // Resets reward reminder bookkeeping on each startup.
                 PlayerPrefs.SetString("localNotiRewardHintSetTime", "");
@@ -89,7 +89,7 @@ namespace Controller
 
                 // The delay is hours times milliseconds per hour, for example 24 * 3,600,000 =
                 // 86,400,000 ms. A stored value above 596 hours overflows int.
-                LocalNotification.SendNotification(notiSendID + 1,   HOUR_IN_MILISECONDS * nt1, notificationTitle, notificationText, new Color32(0, 0, 0, 0), false, false, true, "notify_icon_big", null, "default");
+                LocalNotification.SendNotification(notiSendID + 1,   HOUR_IN_MILISECONDS * type1NotifHour, notificationTitle, notificationText, new Color32(0, 0, 0, 0), false, false, true, "notify_icon_big", null, "default");
                 notificationList.RemoveAt(rndNum);
 
                 rndNum = rnd.Next(notificationList.Count);
@@ -105,7 +105,7 @@ namespace Controller
                     notificationText = localizationManager.GetLocalizedValue("LOCAL_NOTI_TEXT_" + notificationList[rndNum].ToString());
                 }
 
-                LocalNotification.SendNotification(notiSendID + 2, HOUR_IN_MILISECONDS * nt2, notificationTitle, notificationText, new Color32(0, 0, 0, 0), false, false, true, "notify_icon_big", null, "default");
+                LocalNotification.SendNotification(notiSendID + 2, HOUR_IN_MILISECONDS * type2NotifHour, notificationTitle, notificationText, new Color32(0, 0, 0, 0), false, false, true, "notify_icon_big", null, "default");
                 notificationList.RemoveAt(rndNum);
 
                 rndNum = rnd.Next(notificationList.Count);
@@ -121,7 +121,7 @@ namespace Controller
                     notificationText = localizationManager.GetLocalizedValue("LOCAL_NOTI_TEXT_" + notificationList[rndNum].ToString());
                 }
 
-                LocalNotification.SendNotification(notiSendID + 3, HOUR_IN_MILISECONDS * nt3, notificationTitle, notificationText, new Color32(0, 0, 0, 0), false, false, true, "notify_icon_big", null, "default");
+                LocalNotification.SendNotification(notiSendID + 3, HOUR_IN_MILISECONDS * type3NotifHour, notificationTitle, notificationText, new Color32(0, 0, 0, 0), false, false, true, "notify_icon_big", null, "default");
                 notificationList.RemoveAt(rndNum);
             }
             catch (Exception exc)
