@@ -534,12 +534,12 @@ namespace Controller.InGame {
 						// This relies on Mirror setting the "mirror" tag. Any other collider at a
 						// mirror slot is ignored.
 						if (hit && hit.collider.gameObject.tag == "mirror") {
-							boardNumbers[i, j] = 3;
+							boardNumbers[i, j] = mirror;
 						}
 					} else if ((j % 2 == 1) && (i % 2 == 0)) {
 						RaycastHit2D hit = Physics2D.Raycast((new Vector3(Transform.position.x + xLow + i * interval, Transform.position.y + yLow + j * interval, 0)), Vector2.zero);
 						if (hit && hit.collider.gameObject.tag == "mirror") {
-							boardNumbers[i, j] = 3;
+							boardNumbers[i, j] = mirror;
 						}
 					}
 				}
