@@ -461,13 +461,13 @@ namespace Controller
                                             if (currentLevel.IsPLevel)
                                             {
                                                 this.MusicController.PlayMusic(currentWorldID, MusicState.During,
-                                                    doChangeInstrument: false,
+                                                    isPlaced: false,
                                                 isPLevel: true);
                                             }
                                             else
                                             {
                                                 this.MusicController.PlayMusic(currentWorldID, MusicState.During,
-                                                    doChangeInstrument: false,
+                                                    isPlaced: false,
                                                 isPLevel: false);
                                             }
 
@@ -558,23 +558,23 @@ namespace Controller
                                                 if (musicState == MusicState.Start)
                                                 {
                                                     this.MusicController.PlayMusic(currentWorldID, MusicState.Start,
-                                                    doChangeInstrument: true,
+                                                    isPlaced: true,
                                                     isPLevel: true,
-                                                    pLevelStepWantToSkipFlag: board.BlockList.Where(b => b.IsCorrectBlock).Count(),
+                                                    stepBlocks: board.BlockList.Where(b => b.IsCorrectBlock).Count(),
                                                     pLevelFinalStep: ((currentStep == currentLevel.StepsMirrorCount.Count) ? true : false)
                                                     );
                                                 }
                                                 else
                                                 {
                                                     this.MusicController.PlayMusic(currentWorldID, musicState,
-                                                    doChangeInstrument: true,
+                                                    isPlaced: true,
                                                     isPLevel: true);
                                                 }
                                             }
                                             else
                                             {
                                                 this.MusicController.PlayMusic(currentWorldID, musicState,
-                                                    doChangeInstrument: true,
+                                                    isPlaced: true,
                                                 isPLevel: false);
                                             }
 
@@ -740,7 +740,7 @@ namespace Controller
                                                     if (currentStep != currentLevel.StepsMirrorCount.Count)
                                                     {
                                                         this.MusicController.PlayMusic(currentWorldID, MusicState.Win,
-                                                                                       doChangeInstrument: true,
+                                                                                       isPlaced: true,
                                                                                        isPLevel: true);
                                                         this.AnimationController.WinAnimationStart(true, true);
 
@@ -763,7 +763,7 @@ namespace Controller
                                                         ShowAhsantText();
 
                                                         this.MusicController.PlayMusic(currentWorldID, MusicState.Win,
-                                                            doChangeInstrument: true,
+                                                            isPlaced: true,
                                                             isPLevel: true,
                                                             isFinal: true);
                                                         this.AnimationController.ChangeToggleToCam();
@@ -788,7 +788,7 @@ namespace Controller
                                                     ShowAhsantText();
 
                                                     this.MusicController.PlayMusic(currentWorldID, MusicState.Win,
-                                                    doChangeInstrument: true, isPLevel: false);
+                                                    isPlaced: true, isPLevel: false);
 
                                                     this.AnimationController.WinAnimationStart(false, false);
                                                 }
@@ -972,23 +972,23 @@ namespace Controller
                                                 if (musicState == MusicState.Start)
                                                 {
                                                     this.MusicController.PlayMusic(currentWorldID, MusicState.Start,
-                                                    doChangeInstrument: true,
+                                                    isPlaced: true,
                                                     isPLevel: true,
-                                                    pLevelStepWantToSkipFlag: board.BlockList.Where(b => b.IsCorrectBlock).Count(),
+                                                    stepBlocks: board.BlockList.Where(b => b.IsCorrectBlock).Count(),
                                                     pLevelFinalStep: ((currentStep == currentLevel.StepsMirrorCount.Count) ? true : false)
                                                     );
                                                 }
                                                 else
                                                 {
                                                     this.MusicController.PlayMusic(currentWorldID, musicState,
-                                                    doChangeInstrument: true,
+                                                    isPlaced: true,
                                                     isPLevel: true);
                                                 }
                                             }
                                             else
                                             {
                                                 this.MusicController.PlayMusic(currentWorldID, musicState,
-                                                    doChangeInstrument: true,
+                                                    isPlaced: true,
                                                 isPLevel: false);
                                             }
 
@@ -1035,7 +1035,7 @@ namespace Controller
                                                     if (currentStep != currentLevel.StepsMirrorCount.Count)
                                                     {
                                                         this.MusicController.PlayMusic(currentWorldID, MusicState.Win,
-                                                                                       doChangeInstrument: true,
+                                                                                       isPlaced: true,
                                                                                        isPLevel: true);
                                                         this.AnimationController.WinAnimationStart(true, true);
 
@@ -1059,7 +1059,7 @@ namespace Controller
                                                     else
                                                     {
                                                         this.MusicController.PlayMusic(currentWorldID, MusicState.Win,
-                                                            doChangeInstrument: true,
+                                                            isPlaced: true,
                                                             isPLevel: true, isFinal: true);
                                                         this.AnimationController.ChangeToggleToCam();
                                                         this.AnimationController.WinAnimationStart(false, true);
@@ -1077,7 +1077,7 @@ namespace Controller
                                                 else
                                                 {
                                                     this.MusicController.PlayMusic(currentWorldID, MusicState.Win,
-                                                    doChangeInstrument: true, isPLevel: false);
+                                                    isPlaced: true, isPLevel: false);
 
                                                     this.AnimationController.WinAnimationStart(false, false);
                                                 }
@@ -1289,13 +1289,13 @@ namespace Controller
                                             if (currentLevel.IsPLevel)
                                             {
                                                 this.MusicController.PlayMusic(currentWorldID, MusicState.During,
-                                                    doChangeInstrument: false,
+                                                    isPlaced: false,
                                                 isPLevel: true);
                                             }
                                             else
                                             {
                                                 this.MusicController.PlayMusic(currentWorldID, MusicState.During,
-                                                    doChangeInstrument: false,
+                                                    isPlaced: false,
                                                 isPLevel: false);
                                             }
 
@@ -1364,23 +1364,23 @@ namespace Controller
                                                 if (musicState == MusicState.Start)
                                                 {
                                                     this.MusicController.PlayMusic(currentWorldID, MusicState.Start,
-                                                    doChangeInstrument: true,
+                                                    isPlaced: true,
                                                     isPLevel: true,
-                                                    pLevelStepWantToSkipFlag: board.BlockList.Where(b => b.IsCorrectBlock).Count(),
+                                                    stepBlocks: board.BlockList.Where(b => b.IsCorrectBlock).Count(),
                                                     pLevelFinalStep: ((currentStep == currentLevel.StepsMirrorCount.Count) ? true : false)
                                                     );
                                                 }
                                                 else
                                                 {
                                                     this.MusicController.PlayMusic(currentWorldID, musicState,
-                                                    doChangeInstrument: true,
+                                                    isPlaced: true,
                                                     isPLevel: true);
                                                 }
                                             }
                                             else
                                             {
                                                 this.MusicController.PlayMusic(currentWorldID, musicState,
-                                                    doChangeInstrument: true,
+                                                    isPlaced: true,
                                                 isPLevel: false);
                                             }
 
@@ -1435,7 +1435,7 @@ namespace Controller
                                                     if (currentStep != currentLevel.StepsMirrorCount.Count)
                                                     {
                                                         this.MusicController.PlayMusic(currentWorldID, MusicState.Win,
-                                                                                       doChangeInstrument: true,
+                                                                                       isPlaced: true,
                                                                                        isPLevel: true);
                                                         this.AnimationController.WinAnimationStart(true, true);
 
@@ -1457,7 +1457,7 @@ namespace Controller
                                                         ShowAhsantText();
 
                                                         this.MusicController.PlayMusic(currentWorldID, MusicState.Win,
-                                                            doChangeInstrument: true,
+                                                            isPlaced: true,
                                                             isPLevel: true,
                                                             isFinal: true);
 
@@ -1479,7 +1479,7 @@ namespace Controller
                                                     ShowAhsantText();
 
                                                     this.MusicController.PlayMusic(currentWorldID, MusicState.Win,
-                                                    doChangeInstrument: true, isPLevel: false);
+                                                    isPlaced: true, isPLevel: false);
 
                                                     this.AnimationController.WinAnimationStart(false, false);
                                                 }

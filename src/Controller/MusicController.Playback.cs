@@ -47,11 +47,11 @@ namespace Controller
         /// <summary>
         /// Main entry point for each game event. It returns right away when sound is off, and the
         /// world and state fields are still not updated in that case. So after sound is turned back
-        /// on, isWorldChanged is still based on the last world heard. doChangeInstrument is true for
-        /// a placed block and false for a removed one. isFinal marks the win of a P level's last
-        /// step, the step pLevelFinalStep announced at its start.
+        /// on, isWorldChanged is still based on the last world heard. isPlaced is true for a placed
+        /// block and false for a removed one. isFinal marks the win of a P level's last step, the
+        /// step pLevelFinalStep announced at its start.
         /// </summary>
-        public void PlayMusic(int _worldID, MusicState _state, bool doChangeInstrument, bool isPLevel, int pLevelStepWantToSkipFlag = 0, bool pLevelFinalStep = false, bool isFinal = false)
+        public void PlayMusic(int _worldID, MusicState _state, bool isPlaced, bool isPLevel, int stepBlocks = 0, bool pLevelFinalStep = false, bool isFinal = false)
         {
             try
             {
@@ -67,10 +67,10 @@ namespace Controller
 
                 worldID = _worldID;
                 state = _state;
-                isPlaced = doChangeInstrument;
+                this.isPlaced = isPlaced;
                 this.isPLevel = isPLevel;
 
-                stepBlocks = pLevelStepWantToSkipFlag;
+                this.stepBlocks = stepBlocks;
 
                 isLastStep = pLevelFinalStep || isFinal;
 
