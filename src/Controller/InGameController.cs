@@ -2844,7 +2844,7 @@ namespace Controller
                 // The checks run from the largest milestone down. Each is sent once and stored in
                 // PlayerPrefs, so a long session can send several at once. For example, 26 minutes
                 // sends 25, 20, 15, 10, 5 and 2 if none were sent before.
-                if (((float)timePlayedInGame / 60f) > 5000f)
+                if ((timePlayedInGame / 60f) > 5000f)
                 {
                     if (isSent_spent_minutes_5000 == false)
                     {
@@ -2855,7 +2855,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 2000f)
+                if ((timePlayedInGame / 60f) > 2000f)
                 {
                     if (isSent_spent_minutes_2000 == false)
                     {
@@ -2866,7 +2866,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 1000f)
+                if ((timePlayedInGame / 60f) > 1000f)
                 {
                     if (isSent_spent_minutes_1000 == false)
                     {
@@ -2877,7 +2877,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 500f)
+                if ((timePlayedInGame / 60f) > 500f)
                 {
                     if (isSent_spent_minutes_500 == false)
                     {
@@ -2888,7 +2888,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 400f)
+                if ((timePlayedInGame / 60f) > 400f)
                 {
                     if (isSent_spent_minutes_400 == false)
                     {
@@ -2899,7 +2899,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 300f)
+                if ((timePlayedInGame / 60f) > 300f)
                 {
                     if (isSent_spent_minutes_300 == false)
                     {
@@ -2910,7 +2910,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 200f)
+                if ((timePlayedInGame / 60f) > 200f)
                 {
                     if (isSent_spent_minutes_200 == false)
                     {
@@ -2921,7 +2921,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 150f)
+                if ((timePlayedInGame / 60f) > 150f)
                 {
                     if (isSent_spent_minutes_150 == false)
                     {
@@ -2932,7 +2932,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 100f)
+                if ((timePlayedInGame / 60f) > 100f)
                 {
                     if (isSent_spent_minutes_100 == false)
                     {
@@ -2943,7 +2943,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 70f)
+                if ((timePlayedInGame / 60f) > 70f)
                 {
                     if (isSent_spent_minutes_70 == false)
                     {
@@ -2954,7 +2954,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 60f)
+                if ((timePlayedInGame / 60f) > 60f)
                 {
                     if (isSent_spent_minutes_60 == false)
                     {
@@ -2965,7 +2965,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 50f)
+                if ((timePlayedInGame / 60f) > 50f)
                 {
                     if (isSent_spent_minutes_50 == false)
                     {
@@ -2976,7 +2976,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 40f)
+                if ((timePlayedInGame / 60f) > 40f)
                 {
                     if (isSent_spent_minutes_40 == false)
                     {
@@ -2987,7 +2987,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 30f)
+                if ((timePlayedInGame / 60f) > 30f)
                 {
                     if (isSent_spent_minutes_30 == false)
                     {
@@ -2998,7 +2998,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 25f)
+                if ((timePlayedInGame / 60f) > 25f)
                 {
                     if (isSent_spent_minutes_25 == false)
                     {
@@ -3009,7 +3009,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 20f)
+                if ((timePlayedInGame / 60f) > 20f)
                 {
                     if (isSent_spent_minutes_20 == false)
                     {
@@ -3020,7 +3020,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 15f)
+                if ((timePlayedInGame / 60f) > 15f)
                 {
                     if (isSent_spent_minutes_15 == false)
                     {
@@ -3031,7 +3031,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 10f)
+                if ((timePlayedInGame / 60f) > 10f)
                 {
                     if (isSent_spent_minutes_10 == false)
                     {
@@ -3042,7 +3042,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 5f)
+                if ((timePlayedInGame / 60f) > 5f)
                 {
                     if (isSent_spent_minutes_5 == false)
                     {
@@ -3053,7 +3053,7 @@ namespace Controller
                     }
                 }
 
-                if (((float)timePlayedInGame / 60f) > 2f)
+                if ((timePlayedInGame / 60f) > 2f)
                 {
                     if (isSent_spent_minutes_2 == false)
                     {
