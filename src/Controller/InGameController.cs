@@ -2315,8 +2315,8 @@ namespace Controller
                 }
                 else
                 {
-                    var c = board.FindCorrectHintParams();
-                    this.AnimationController.ShowHintNotPlaced(c);
+                    var correctHint = board.FindCorrectHintParams();
+                    this.AnimationController.ShowHintNotPlaced(correctHint);
                 }
             }
             catch (System.Exception ex)
@@ -2335,21 +2335,20 @@ namespace Controller
             LevelBank levelBank = new LevelBank();
             try
             {
-                string WorldNumber;
+                string levelBankPath;
                 if (worldID == 1)
                 {
-                    WorldNumber = "ScriptableObjects/LevelBanks/1 - new";
+                    levelBankPath = "ScriptableObjects/LevelBanks/1 - new";
                 }
                 else if (worldID == 2)
                 {
-                    WorldNumber = "ScriptableObjects/LevelBanks/2 - new";
+                    levelBankPath = "ScriptableObjects/LevelBanks/2 - new";
                 }
                 else
                 {
-                    WorldNumber = "ScriptableObjects/LevelBanks/" + worldID;
+                    levelBankPath = "ScriptableObjects/LevelBanks/" + worldID;
                 }
-                var xmlsource = Resources.Load<LevelBank>(WorldNumber);
-                levelBank = xmlsource;
+                levelBank = Resources.Load<LevelBank>(levelBankPath);
             }
             catch (System.Exception ex)
             {
@@ -2361,14 +2360,12 @@ namespace Controller
 
         private Sprite GetPBlock(int worldID)
         {
-            var xmlsource = Resources.Load<Sprite>("PBlocks/" + (WorldPickerController.WorldBank.Worlds.Find(w => w.ID == worldID)).PBlock);
-            return xmlsource;
+            return Resources.Load<Sprite>("PBlocks/" + (WorldPickerController.WorldBank.Worlds.Find(w => w.ID == worldID)).PBlock);
         }
 
         private Sprite GetHBlock(int worldID)
         {
-            var xmlsource = Resources.Load<Sprite>("PBlocks/" + (WorldPickerController.WorldBank.Worlds.Find(w => w.ID == worldID)).HBlock);
-            return xmlsource;
+            return Resources.Load<Sprite>("PBlocks/" + (WorldPickerController.WorldBank.Worlds.Find(w => w.ID == worldID)).HBlock);
         }
 
         /// <summary>
