@@ -491,16 +491,14 @@ namespace Controller.InGame {
 				for (int k = 0; k < xPossiblities; k++) {
 					if (boardSolve[k, j] == mirror && (k - (i - k) >= 0 && k - (i - k) < xPossiblities)) {
 						if (boardSolve[(k - (i - k)), j] == dynamicObject) {
-							Block temp = new Block((k - (i - k)), j, this, false, true, true);
-							solveBlocks.Add(temp);
+							solveBlocks.Add(new Block((k - (i - k)), j, this, false, true, true));
 						}
 					}
 				}
 				for (int k = 0; k < yPossiblities; k++) {
 					if (boardSolve[i, k] == mirror && (k - (j - k) >= 0 && k - (j - k) < yPossiblities)) {
 						if (boardSolve[i, (k - (j - k))] == dynamicObject) {
-							Block temp = new Block(i, (k - (j - k)), this, false, true, true);
-							solveBlocks.Add(temp);
+							solveBlocks.Add(new Block(i, (k - (j - k)), this, false, true, true));
 						}
 					}
 				}
