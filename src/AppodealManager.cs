@@ -54,8 +54,8 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
         Appodeal.disableWriteExternalStoragePermissionCheck();
         Appodeal.setChildDirectedTreatment(false);
         Appodeal.setLogLevel(Appodeal.LogLevel.None);
-        // Only type 3 gets auto-caching here; other types are loaded through CachAd.
-        Appodeal.setAutoCache(3, true);
+        // Only interstitials get auto-caching here; other types are loaded through CachAd.
+        Appodeal.setAutoCache(Appodeal.INTERSTITIAL, true);
         // A missing "result_gdpr" key reads as 0, so consent is passed as false until 1 has been
         // stored.
         Appodeal.initialize(Application.platform == RuntimePlatform.IPhonePlayer ? appKey_ios : appKey_android, 131, PlayerPrefs.GetInt("result_gdpr") == 1);
@@ -254,39 +254,40 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
     }
 
     /// <summary>
-    /// 0 loads type 3 and 1 loads type 128, each only if not already loaded. 2 loads whichever of
-    /// the two is missing; when both are missing it issues a single cache with 131, the same value
-    /// initialize gets. When both are loaded, and for any other argument, nothing happens.
+    /// 0 loads the interstitial and 1 the rewarded video, each only if not already loaded. 2 loads
+    /// whichever of the two is missing; when both are missing it issues a single cache with 131
+    /// (both types), the same value initialize gets. When both are loaded, and for any other
+    /// argument, nothing happens.
     /// </summary>
     public static void CachAd(int type)
     {
         if (type == 0)
         {
-            if (!Appodeal.isLoaded(3))
+            if (!Appodeal.isLoaded(Appodeal.INTERSTITIAL))
             {
-                Appodeal.cache(3);
+                Appodeal.cache(Appodeal.INTERSTITIAL);
             }
         }
         else if (type == 1)
         {
-            if (!Appodeal.isLoaded(128))
+            if (!Appodeal.isLoaded(Appodeal.REWARDED_VIDEO))
             {
-                Appodeal.cache(128);
+                Appodeal.cache(Appodeal.REWARDED_VIDEO);
             }
         }
         else if (type == 2)
         {
-            if (Appodeal.isLoaded(3) && !Appodeal.isLoaded(128))
+            if (Appodeal.isLoaded(Appodeal.INTERSTITIAL) && !Appodeal.isLoaded(Appodeal.REWARDED_VIDEO))
             {
-                Appodeal.cache(128);
+                Appodeal.cache(Appodeal.REWARDED_VIDEO);
                 return;
             }
-            if (Appodeal.isLoaded(128) && !Appodeal.isLoaded(3))
+            if (Appodeal.isLoaded(Appodeal.REWARDED_VIDEO) && !Appodeal.isLoaded(Appodeal.INTERSTITIAL))
             {
-                Appodeal.cache(3);
+                Appodeal.cache(Appodeal.INTERSTITIAL);
                 return;
             }
-            if (!Appodeal.isLoaded(128) && !Appodeal.isLoaded(3))
+            if (!Appodeal.isLoaded(Appodeal.REWARDED_VIDEO) && !Appodeal.isLoaded(Appodeal.INTERSTITIAL))
             {
                 Appodeal.cache(131);
             }
@@ -311,7 +312,7 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
 
 
 
-        if (Appodeal.isLoaded(3))
+        if (Appodeal.isLoaded(Appodeal.INTERSTITIAL))
         {
             // The timer is cleared before show, so a show that returns false still restarts the
             // full wait.
@@ -327,15 +328,15 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
                 // to B.
                 if (DataStoredOnDevice.GameData.RM_AB_test_Value == 999)
                 {
-                    return Appodeal.show(3, "interstitial_fast");
+                    return Appodeal.show(Appodeal.INTERSTITIAL, "interstitial_fast");
                 }
                 else if (DataStoredOnDevice.GameData.RM_AB_test_Value == 0)
                 {
-                    return Appodeal.show(3, "interstitial_fast_A");
+                    return Appodeal.show(Appodeal.INTERSTITIAL, "interstitial_fast_A");
                 }
                 else
                 {
-                    return Appodeal.show(3, "interstitial_fast_B");
+                    return Appodeal.show(Appodeal.INTERSTITIAL, "interstitial_fast_B");
                 }
 
             }
@@ -373,7 +374,7 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
         if (DataStoredOnDevice.GameData.WorldProgress > 1 ||
             DataStoredOnDevice.GameData.ProgressWorld1 > DataStoredOnDevice.GameData.RemoteConfig_TimeToShowAds * 5)
         {
-            if (Appodeal.isLoaded(3) && Appodeal.canShow(3))
+            if (Appodeal.isLoaded(Appodeal.INTERSTITIAL) && Appodeal.canShow(Appodeal.INTERSTITIAL))
             {
                 // P-levels show an ad without waiting for the timer, but only when
                 // "ShowAdOnPLevels" is stored as 1. A missing key reads as 0, which means off.
@@ -386,17 +387,17 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
                     // placement.
                     if (DataStoredOnDevice.GameData.RM_AB_test_Value == 0)
                     {
-                        return Appodeal.show(3, "interstitial_zen_A");
+                        return Appodeal.show(Appodeal.INTERSTITIAL, "interstitial_zen_A");
                     }
 
                     else if (DataStoredOnDevice.GameData.RM_AB_test_Value == 1)
                     {
-                        return Appodeal.show(3, "interstitial_zen_B");
+                        return Appodeal.show(Appodeal.INTERSTITIAL, "interstitial_zen_B");
                     }
       
                     else
                     {
-                        return Appodeal.show(3, "interstitial_zen");
+                        return Appodeal.show(Appodeal.INTERSTITIAL, "interstitial_zen");
 
                     }
 
@@ -414,17 +415,17 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
                     
                     if (DataStoredOnDevice.GameData.RM_AB_test_Value == 0)
                     {
-                        return Appodeal.show(3, "interstitial_zen_A");
+                        return Appodeal.show(Appodeal.INTERSTITIAL, "interstitial_zen_A");
                     }
 
                     else if (DataStoredOnDevice.GameData.RM_AB_test_Value == 1)
                     {
-                        return Appodeal.show(3, "interstitial_zen_B");
+                        return Appodeal.show(Appodeal.INTERSTITIAL, "interstitial_zen_B");
                     }
         
                     else
                     {
-                        return Appodeal.show(3, "interstitial_zen");
+                        return Appodeal.show(Appodeal.INTERSTITIAL, "interstitial_zen");
 
                     }
 
@@ -439,17 +440,17 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
                     
                     if (DataStoredOnDevice.GameData.RM_AB_test_Value == 0)
                     {
-                        return Appodeal.show(3, "interstitial_zen_A");
+                        return Appodeal.show(Appodeal.INTERSTITIAL, "interstitial_zen_A");
                     }
 
                     else if (DataStoredOnDevice.GameData.RM_AB_test_Value == 1)
                     {
-                        return Appodeal.show(3, "interstitial_zen_B");
+                        return Appodeal.show(Appodeal.INTERSTITIAL, "interstitial_zen_B");
                     }
       
                     else
                     {
-                        return Appodeal.show(3, "interstitial_zen");
+                        return Appodeal.show(Appodeal.INTERSTITIAL, "interstitial_zen");
 
                     }
 
@@ -563,7 +564,7 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
             }
 
             // If either check fails, the player gets the not-available message instead of an ad.
-            if (Appodeal.isLoaded(Appodeal.REWARDED_VIDEO) && Appodeal.canShow(128))
+            if (Appodeal.isLoaded(Appodeal.REWARDED_VIDEO) && Appodeal.canShow(Appodeal.REWARDED_VIDEO))
             {
                 Appodeal.show(Appodeal.REWARDED_VIDEO, placement);
             }
@@ -576,7 +577,7 @@ public class AppodealManager : MonoBehaviour, IRewardedVideoAdListener, IPermiss
 
     public bool IsRewardedAdLoaded()
     {
-        return Appodeal.isLoaded(128);
+        return Appodeal.isLoaded(Appodeal.REWARDED_VIDEO);
     }
 
     #region INTERSTITIAL
