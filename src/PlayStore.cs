@@ -571,12 +571,12 @@ public class PlayStore : MonoBehaviour
     void RankingAchievements(int currentLevelId)
     {
         try { 
-            int currentworldid = GameData.ProgressWorld1;
-            if ((currentLevelId % 7 == 0) && Authenticated == true && currentworldid > 30 && (GooglePlayGames.PlayGamesPlatform.Instance != null))
+            int progressWorld1 = GameData.ProgressWorld1;
+            if ((currentLevelId % 7 == 0) && Authenticated == true && progressWorld1 > 30 && (GooglePlayGames.PlayGamesPlatform.Instance != null))
             {
                 // Above 50, the all-time public ranks are checked. The tiers are nested, so rank
                 // 10 unlocks all four (under 1000, 250, 100 and 25).
-                if (currentworldid > 50)
+                if (progressWorld1 > 50)
                 {
                     // Add Achievments
                     GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("CgkIvvDB3akIEAIQTQ", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (data) =>
@@ -607,7 +607,7 @@ public class PlayStore : MonoBehaviour
                 }
                 // Above 40, a daily or weekly public rank under 100 unlocks the matching
                 // achievement.
-                if (currentworldid > 40)
+                if (progressWorld1 > 40)
                 {
                     //Add Achievments
                     GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("CgkIvvDB3akIEAIQTQ", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.Daily, (data) =>
