@@ -186,37 +186,37 @@ public class GameServicesInitializer : MonoBehaviour {
 				// Merges field by field and keeps the higher value, after the range check. For
 				// example, "3:12:5" and "2:20:5" give "3:20:5". The result has as many fields as
 				// the original data; a field the unmerged data lacks counts as 1.
-				string[] proData = (resolved).Split (':');
+				string[] originalFields = (resolved).Split (':');
 				resolved = System.Text.Encoding.Default.GetString (unmergedData);
-				string[] beeData = resolved.Split(':');
+				string[] unmergedFields = resolved.Split(':');
 
-				int[] proArr = new int[proData.Length];
-				int[] beeArr = new int[beeData.Length];
-				int[] savArr = new int[proData.Length];
+				int[] originalValues = new int[originalFields.Length];
+				int[] unmergedValues = new int[unmergedFields.Length];
+				int[] mergedValues = new int[originalFields.Length];
 
 				resolved = "";
 
-				for (int i = 0; i < proArr.Length; i++) {
+				for (int i = 0; i < originalValues.Length; i++) {
 
-					if (Int32.TryParse (proData [i], out proArr [i])) {
-						proArr [i] = CheckForCorruption (proArr [i], i);
+					if (Int32.TryParse (originalFields [i], out originalValues [i])) {
+						originalValues [i] = CheckForCorruption (originalValues [i], i);
 					} else {
 						// A field that can't be parsed counts as 1, the lowest valid progress.
-						proArr [i] = 1;
+						originalValues [i] = 1;
 					}
 
-					if (i < beeData.Length && Int32.TryParse(beeData[i], out beeArr[i])){
-						beeArr [i] = CheckForCorruption (beeArr [i], i);
+					if (i < unmergedFields.Length && Int32.TryParse(unmergedFields[i], out unmergedValues[i])){
+						unmergedValues [i] = CheckForCorruption (unmergedValues [i], i);
 					} else {
-						beeArr [i] = 1;
+						unmergedValues [i] = 1;
 					}
 
-					savArr [i] = (proArr [i] > beeArr [i]) ? proArr [i] : beeArr [i];
+					mergedValues [i] = (originalValues [i] > unmergedValues [i]) ? originalValues [i] : unmergedValues [i];
 
 					if (i == 0) {
-						resolved += savArr [i];
+						resolved += mergedValues [i];
 					} else {
-						resolved += ":" + savArr [i];
+						resolved += ":" + mergedValues [i];
 					}
 				}
 					
