@@ -40,7 +40,7 @@ public class CrossPromoManager : MonoBehaviour {
     public static void DownloadCrossPromoAppsData()
     {
         // The Remote Config key "crosspromo" holds the URL of the global promo JSON.
-        string url = FirebaseRemoteConfig.GetValue("crosspromo").StringValue.ToString();
+        string url = FirebaseRemoteConfig.GetValue("crosspromo").StringValue;
         
         instance.StartCoroutine(instance.DownloadCrossPromoAppsData_(url));
     }
@@ -65,19 +65,19 @@ public class CrossPromoManager : MonoBehaviour {
 
             if (string.IsNullOrEmpty(data)) continue;
 
-            string[] data2 = data.Split('>');
+            string[] fields = data.Split('>');
 
-            if (data2.Length != 6) continue;
+            if (fields.Length != 6) continue;
 
-            string image_large = data2[3];
-            string image_small = data2[4];
-            string image_icon = data2[5];
+            string image_large = fields[3];
+            string image_small = fields[4];
+            string image_icon = fields[5];
 
-            string id = data2[0];
-            string url = data2[1];
-            int priority = int.Parse(data2[2]);
+            string id = fields[0];
+            string url = fields[1];
+            int priority = int.Parse(fields[2]);
 
-            crossPromoImages.Add(data2[0], new RemoteImages(image_large, image_small, image_icon, id, url, priority));
+            crossPromoImages.Add(fields[0], new RemoteImages(image_large, image_small, image_icon, id, url, priority));
         }
     }
 
