@@ -120,9 +120,9 @@ public static class FirebaseAnalyticsController
         }
 
         FirebaseAnalytics.LogEvent("session_play_time", new Parameter[]{
-            new Parameter("TotalPlayTime", (double)totalPlayTime),
-            new Parameter("ZenModePlayTime", (double)zenModePlayTime),
-            new Parameter("FastModePlayTime", (double)fastModePlayTime)
+            new Parameter("TotalPlayTime", totalPlayTime),
+            new Parameter("ZenModePlayTime", zenModePlayTime),
+            new Parameter("FastModePlayTime", fastModePlayTime)
         });
     }
     
