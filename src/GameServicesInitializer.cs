@@ -300,7 +300,7 @@ public class GameServicesInitializer : MonoBehaviour {
 	/// </summary>
 	int CheckForCorruption(int v, int i){
 		if (i == 0) {
-			if (v < 1 || v > 24) {
+			if (v < 1 || v > Common.Setting.WORLDS_COUNT) {
 				v = 1;
 			}
 		} else if (i == 25) {

@@ -167,7 +167,7 @@ public class PlayStore : MonoBehaviour
                 SetAchievementProgress("CgkIvvDB3akIEAIQUg", 100f);
 
             // 24 is the highest value CheckForCorruption allows for UnlockedWorlds.
-            if (calculatedUnluckedWorlds == 24)
+            if (calculatedUnluckedWorlds == Setting.WORLDS_COUNT)
                 SetAchievementProgress("CgkIvvDB3akIEAIQLw", 100f);
         }
 
@@ -429,7 +429,7 @@ public class PlayStore : MonoBehaviour
     {
         if (i == 0)
         {
-            if (v < 1 || v > 24)
+            if (v < 1 || v > Setting.WORLDS_COUNT)
             {
                 v = 1;
             }

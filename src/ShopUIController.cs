@@ -672,9 +672,9 @@ public class ShopUIController : MonoBehaviour
             // unlocked worlds get animated.
             int from = GameData.UnlockedWorlds;
             GameData.IsNoAds = true;
-            // 24 is treated as the last world, both here and in the animation loop and the
-            // per-world purchase switch.
-            GameData.UnlockedWorlds = 24; //Alle Worlds freigeschaltet
+            // The world count, 24, is the last world, both here and in the animation loop and
+            // the per-world purchase switch.
+            GameData.UnlockedWorlds = Common.Setting.WORLDS_COUNT; //Alle Worlds freigeschaltet
             GameData.Hints = GameData.Hints + 150;
             TxtHintcountUpdate();
 
@@ -700,7 +700,7 @@ public class ShopUIController : MonoBehaviour
         {
             int from = GameData.UnlockedWorlds;
             GameData.IsNoAds = true;
-            GameData.UnlockedWorlds = 24; //Alle Worlds freigeschaltet
+            GameData.UnlockedWorlds = Common.Setting.WORLDS_COUNT; //Alle Worlds freigeschaltet
             GameData.Hints = GameData.Hints + 500;
             TxtHintcountUpdate();
 
@@ -726,7 +726,7 @@ public class ShopUIController : MonoBehaviour
         {
             int from = GameData.UnlockedWorlds;
             GameData.IsNoAds = true;
-            GameData.UnlockedWorlds = 24; //Alle Worlds freigeschaltet
+            GameData.UnlockedWorlds = Common.Setting.WORLDS_COUNT; //Alle Worlds freigeschaltet
             // Infinite hints are stored as a large count rather than a flag, and the display
             // treats anything above 10000 as infinite. Any hints held before the purchase are
             // replaced, not added to.
@@ -794,7 +794,7 @@ public class ShopUIController : MonoBehaviour
         try
         {
 
-            GameData.UnlockedWorlds = 24; //Alle Worlds freigeschaltet
+            GameData.UnlockedWorlds = Common.Setting.WORLDS_COUNT; //Alle Worlds freigeschaltet
 
 
            
@@ -849,7 +849,7 @@ public class ShopUIController : MonoBehaviour
 
             // Buying world 24 by itself completes the unlocks, so the all-worlds achievement is
             // granted here too.
-            if (worldID == 24)
+            if (worldID == Common.Setting.WORLDS_COUNT)
             {
                 //=Bought_UnlockAllWorlds well last world bought
                 playStore.UnlockAllWorldsAchiev();
@@ -1929,7 +1929,7 @@ public class ShopUIController : MonoBehaviour
 
         // The start is from + 1 because worlds up to from were already unlocked before this
         // purchase. The caller must read UnlockedWorlds before overwriting it with 24.
-        for (int i = from + 1; i <= 24; i++)
+        for (int i = from + 1; i <= Common.Setting.WORLDS_COUNT; i++)
         {
             animationControler.newHomeController.UnlockWorldAnimPurchase(i);
         }
