@@ -124,11 +124,11 @@ namespace Graphics
                         // saved parent, which must be set before Update reaches the rain cycle.
                         parentTransformSmilingPond = _parentTransform;
 
-                        GameObject gob = Instantiate(partObject2, transform);
-                        gob.transform.localPosition += transform.position;
-                        gob.GetComponent<ParticleSmilingPond>().StartFromGenerator(this, isNewWorld);
+                        GameObject gosmilingPond = Instantiate(partObject2, transform);
+                        gosmilingPond.transform.localPosition += transform.position;
+                        gosmilingPond.GetComponent<ParticleSmilingPond>().StartFromGenerator(this, isNewWorld);
 
-                        particlesList.Add(gob);
+                        particlesList.Add(gosmilingPond);
 
                         break;
 					case 3:
@@ -176,10 +176,10 @@ namespace Graphics
 
                             particlesList.Add(go);
 
-                            GameObject go2 = Instantiate(partWind, transform);
-                            go2.transform.localPosition += transform.position;
+                            GameObject gowind = Instantiate(partWind, transform);
+                            gowind.transform.localPosition += transform.position;
 
-                            particlesList.Add(go2);
+                            particlesList.Add(gowind);
                         }
 						else
 						{
@@ -195,10 +195,10 @@ namespace Graphics
 
                             particlesList.Add(go);
 
-                            GameObject go2 = Instantiate(partWind, _parentTransform);
-                            go2.transform.position = new Vector3(_parentTransform.position.x - 30, _parentTransform.position.y, -20f);
+                            GameObject gowind = Instantiate(partWind, _parentTransform);
+                            gowind.transform.position = new Vector3(_parentTransform.position.x - 30, _parentTransform.position.y, -20f);
 
-                            particlesList.Add(go2);
+                            particlesList.Add(gowind);
                         }
 						break;
 					case 6:
@@ -308,32 +308,32 @@ namespace Graphics
                         particlesList.Add(gotornado);
                         break;
 					case 13:
-                        GameObject go_ = Instantiate(partPeach, transform);
-                        go_.transform.localPosition += transform.position;
-                        go_.GetComponent<Fractal>().StartFractal(transform);
+                        GameObject gopeach = Instantiate(partPeach, transform);
+                        gopeach.transform.localPosition += transform.position;
+                        gopeach.GetComponent<Fractal>().StartFractal(transform);
 
-                        particlesList.Add(go_);
+                        particlesList.Add(gopeach);
                         break;
 					case 14:
-                        GameObject go__ = Instantiate(partIce, transform);
-                        go__.transform.localPosition += transform.position;
+                        GameObject goice = Instantiate(partIce, transform);
+                        goice.transform.localPosition += transform.position;
 
-                        particlesList.Add(go__);
+                        particlesList.Add(goice);
                         break;
 					case 15:
-						GameObject go_15 = Instantiate(partBird, transform);
-						go_15.transform.localPosition += transform.position;
-						BirdFlying left = go_15.transform.GetChild(0).gameObject.GetComponent<BirdFlying>();
-						BirdFlying right = go_15.transform.GetChild(1).gameObject.GetComponent<BirdFlying>();
+						GameObject gobird = Instantiate(partBird, transform);
+						gobird.transform.localPosition += transform.position;
+						BirdFlying left = gobird.transform.GetChild(0).gameObject.GetComponent<BirdFlying>();
+						BirdFlying right = gobird.transform.GetChild(1).gameObject.GetComponent<BirdFlying>();
 
 						Vector2 center = new Vector2(UnityEngine.Random.Range(-30, -40), UnityEngine.Random.Range(15, 30));
 						Vector2 birdTarget = new Vector2(UnityEngine.Random.Range(60, 65), UnityEngine.Random.Range(20, 50));
 
-						particlesList.Add(go_15);
+						particlesList.Add(gobird);
 						left.center = right.center = center;
 						left.target = right.target = birdTarget;
 
-						particlesList.Add(go_15);
+						particlesList.Add(gobird);
 						break;
 					case 16:
                         StartCoroutine(CreateParticleWaves());
@@ -345,13 +345,13 @@ namespace Graphics
 						switch (ballsSelector)
 						{
 							case 0:
-                                GameObject go_17 = Instantiate(partBalls);
-                                go_17.transform.position = new Vector2(UnityEngine.Random.Range(-25, 25), UnityEngine.Random.Range(-35, 35));
-                                go_17.transform.parent = transform;
+                                GameObject goballs = Instantiate(partBalls);
+                                goballs.transform.position = new Vector2(UnityEngine.Random.Range(-25, 25), UnityEngine.Random.Range(-35, 35));
+                                goballs.transform.parent = transform;
                                 // The value passed to StartDancing falls as the number of balls
                                 // rises: 10, then 6–8, 4–6 and 1.5–2.5.
-                                go_17.GetComponent<DancingBalls>().StartDancing(10);
-                                particlesList.Add(go_17);
+                                goballs.GetComponent<DancingBalls>().StartDancing(10);
+                                particlesList.Add(goballs);
                                 break;
 							case 1:
 								for (int i = 0; i < 2; i++)
@@ -473,44 +473,44 @@ namespace Graphics
 							particlesList.Add(go);
                         }
 
-						GameObject go_18 = Instantiate(partNazona2, transform);
-						go_18.transform.localPosition = Vector3.zero;
+						GameObject gonazona2 = Instantiate(partNazona2, transform);
+						gonazona2.transform.localPosition = Vector3.zero;
 
-                        particlesList.Add(go_18);
+                        particlesList.Add(gonazona2);
 						break;
 					case 19:
-						GameObject go19 = Instantiate(partPapel, transform);
+						GameObject gopapel = Instantiate(partPapel, transform);
                         // Only x is recentered; the prefab's own height is kept.
-                        go19.transform.localPosition = new Vector3(0, go19.transform.localPosition.y, 0);
+                        gopapel.transform.localPosition = new Vector3(0, gopapel.transform.localPosition.y, 0);
 
-                        particlesList.Add(go19);
+                        particlesList.Add(gopapel);
 						break;
 					case 20:
-						GameObject go20 = Instantiate(partAutumn, transform);
-						go20.transform.localPosition = Vector3.zero;
+						GameObject goautumn = Instantiate(partAutumn, transform);
+						goautumn.transform.localPosition = Vector3.zero;
 
-                        particlesList.Add(go20);
+                        particlesList.Add(goautumn);
 						break;
 					case 21:
                         StartCoroutine(CreateParticleGeo());
 						break;
 					case 22:
-						GameObject go22 = Instantiate(partGrain, transform);
-						go22.transform.localPosition = Vector3.zero;
+						GameObject gograin = Instantiate(partGrain, transform);
+						gograin.transform.localPosition = Vector3.zero;
 
-                        particlesList.Add(go22);
+                        particlesList.Add(gograin);
 						break;
 					case 23:
-						GameObject go23 = Instantiate(partStraw, transform);
-						go23.transform.localPosition = Vector3.zero;
+						GameObject gostraw = Instantiate(partStraw, transform);
+						gostraw.transform.localPosition = Vector3.zero;
 
-                        particlesList.Add(go23);
+                        particlesList.Add(gostraw);
 						break;
 					case 24:
-						GameObject go24 = Instantiate(partEclipse, transform);
-						go24.transform.localPosition = Vector3.zero;
+						GameObject goeclipse = Instantiate(partEclipse, transform);
+						goeclipse.transform.localPosition = Vector3.zero;
 
-                        particlesList.Add(go24);
+                        particlesList.Add(goeclipse);
 						break;
 				}
 			}
@@ -760,41 +760,41 @@ namespace Graphics
                                     case 1:
                                         for (int i = 0; i < 2; i++)
                                         {
-                                            GameObject go1 = Instantiate(partBalls);
+                                            GameObject goballs = Instantiate(partBalls);
                                             // With two balls 40 units apart, the y values are
                                             // [-40,-20) and [0,20).
-                                            go1.transform.position = new Vector2(UnityEngine.Random.Range(-30, 30), UnityEngine.Random.Range(-40, -20) + 40 * i);
-                                            go1.transform.parent = transform;
-                                            go1.GetComponent<DancingBalls>().StartDancing(UnityEngine.Random.Range(6, 8));
+                                            goballs.transform.position = new Vector2(UnityEngine.Random.Range(-30, 30), UnityEngine.Random.Range(-40, -20) + 40 * i);
+                                            goballs.transform.parent = transform;
+                                            goballs.GetComponent<DancingBalls>().StartDancing(UnityEngine.Random.Range(6, 8));
 
-                                            particlesList.Add(go1);
+                                            particlesList.Add(goballs);
                                         }
                                         break;
                                     case 2:
                                         for (int i = 0; i < 4; i++)
                                         {
-                                            GameObject go2 = Instantiate(partBalls);
+                                            GameObject goballs = Instantiate(partBalls);
                                             // With four balls 30 units apart, the first y is in
                                             // [-40,-30) and the last in [50,60).
-                                            go2.transform.position = new Vector2(UnityEngine.Random.Range(-30, 30), UnityEngine.Random.Range(-40, -30) + 30 * i);
-                                            go2.transform.parent = transform;
-                                            go2.GetComponent<DancingBalls>().StartDancing(UnityEngine.Random.Range(4, 6));
+                                            goballs.transform.position = new Vector2(UnityEngine.Random.Range(-30, 30), UnityEngine.Random.Range(-40, -30) + 30 * i);
+                                            goballs.transform.parent = transform;
+                                            goballs.GetComponent<DancingBalls>().StartDancing(UnityEngine.Random.Range(4, 6));
 
-                                            particlesList.Add(go2);
+                                            particlesList.Add(goballs);
                                         }
                                         break;
                                     case 3:
                                         for (int i = 0; i < 7; i++)
                                         {
-                                            GameObject go3 = Instantiate(partBalls);
+                                            GameObject goballs = Instantiate(partBalls);
                                             // With seven balls 15 units apart, the first y is in
                                             // [-50,-40) and the last in [40,50). The tighter the
                                             // spacing, the shorter the dance time.
-                                            go3.transform.position = new Vector2(UnityEngine.Random.Range(-30, 30), UnityEngine.Random.Range(-50, -40) + 15 * i);
-                                            go3.transform.parent = transform;
-                                            go3.GetComponent<DancingBalls>().StartDancing(UnityEngine.Random.Range(1.5f, 2.5f));
+                                            goballs.transform.position = new Vector2(UnityEngine.Random.Range(-30, 30), UnityEngine.Random.Range(-50, -40) + 15 * i);
+                                            goballs.transform.parent = transform;
+                                            goballs.GetComponent<DancingBalls>().StartDancing(UnityEngine.Random.Range(1.5f, 2.5f));
 
-                                            particlesList.Add(go3);
+                                            particlesList.Add(goballs);
                                         }
                                         break;
                                 }
