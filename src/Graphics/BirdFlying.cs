@@ -25,7 +25,7 @@ namespace Graphics
             lr = GetComponent<LineRenderer>();
             lr.SetPositions(lrPoints);
         }
-        Vector2 temp;
+        Vector2 circlePoint;
         // Update is called once per frame
         void Update()
         {
@@ -52,9 +52,9 @@ namespace Graphics
                     else
                         for (int i = 0; i < lrCount; i++)
                         {
-                            temp = UtilitiesCurves.GetCircle(center.x, center.y, i * scaler, ((degree - (time * degree * 2)) * i / lrCount));
-                            // Mirrors across center.x: the x equals 2 * center.x - temp.x.
-                            lrPoints[i] = new Vector3(temp.x - 2 * (temp.x - center.x), temp.y);
+                            circlePoint = UtilitiesCurves.GetCircle(center.x, center.y, i * scaler, ((degree - (time * degree * 2)) * i / lrCount));
+                            // Mirrors across center.x: the x equals 2 * center.x - circlePoint.x.
+                            lrPoints[i] = new Vector3(circlePoint.x - 2 * (circlePoint.x - center.x), circlePoint.y);
                         }
                     lr.SetPositions(lrPoints);
                 }
@@ -77,8 +77,8 @@ namespace Graphics
                     else
                         for (int i = 0; i < lrCount; i++)
                         {
-                            temp = UtilitiesCurves.GetCircle(center.x, center.y, i * scaler, ((degree - (time * degree * 2)) * i / lrCount));
-                            lrPoints[i] = new Vector3(temp.x - 2 * (temp.x - center.x), temp.y);
+                            circlePoint = UtilitiesCurves.GetCircle(center.x, center.y, i * scaler, ((degree - (time * degree * 2)) * i / lrCount));
+                            lrPoints[i] = new Vector3(circlePoint.x - 2 * (circlePoint.x - center.x), circlePoint.y);
                         }
                     lr.SetPositions(lrPoints);
                 }

@@ -14,7 +14,7 @@ namespace Graphics
         private Vector2 pos1;
         private Vector2 pos2;
         private Vector2 pos3;
-        private float tempTime;
+        private float restTime;
         private float idleTime;
         private bool idlePassed;
 
@@ -88,11 +88,11 @@ namespace Graphics
             }
             else
             {
-                tempTime += Time.deltaTime;
-                if (tempTime > 10f)
+                restTime += Time.deltaTime;
+                if (restTime > 10f)
                 {
                     time = 210f;
-                    tempTime = 0f;
+                    restTime = 0f;
                     working = true;
                     UNTransparent();
                 }

@@ -36,10 +36,10 @@ namespace Graphics
         public void StartFractal(Transform bgLayer4)
         {
             bgTransform = bgLayer4;
-            GameObject[] temp = GameObject.FindGameObjectsWithTag("line");
-            foreach (GameObject _temp in temp)
+            GameObject[] oldLines = GameObject.FindGameObjectsWithTag("line");
+            foreach (GameObject oldLine in oldLines)
             {
-                Destroy(_temp);
+                Destroy(oldLine);
             }
             CreateFractalInitial();
         }
