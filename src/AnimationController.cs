@@ -931,20 +931,20 @@ public class AnimationController : MonoBehaviour
 						{
 							// The world panel shrinks from 1 to 0 over the 18 opening steps (timer
 							// 10 to 180). The closing branch grows it back with timer / 180.
-							float temp = (1f - (float)menuOpeningTime / 180f);
-							pnlWorld.localScale = new Vector3(temp, temp);
+							float scale = (1f - (float)menuOpeningTime / 180f);
+							pnlWorld.localScale = new Vector3(scale, scale);
 						}
 						if (GameController.enabled)
 						{
 							// The board only shrinks to 1 - 180/1000 = 0.82. That is why the
 							// closing branch rebuilds the scale as 0.82 + timer / 1000.
-							float temp = (1f - (float)menuOpeningTime / 1000f);
-							GameController.boardParent.localScale = new Vector3(temp, temp);
+							float scale = (1f - (float)menuOpeningTime / 1000f);
+							GameController.boardParent.localScale = new Vector3(scale, scale);
 						}
 						if (fastModeController.enabled && fastModeController.FastModeState == FastMode.FastModeState.TutScreen)
 						{
-							float temp = (1f - (float)menuOpeningTime / 1000);
-							pnlFastMode.localScale = new Vector3(temp, temp);
+							float scale = (1f - (float)menuOpeningTime / 1000);
+							pnlFastMode.localScale = new Vector3(scale, scale);
 						}
 						if (!hintTutorialAnim)
 						{
@@ -1002,18 +1002,18 @@ public class AnimationController : MonoBehaviour
 						}
 						if (WorldController.enabled)
 						{
-							float temp = (0 + (float)menuClosingTime / 180f);
-							pnlWorld.localScale = new Vector3(temp, temp);
+							float scale = (0 + (float)menuClosingTime / 180f);
+							pnlWorld.localScale = new Vector3(scale, scale);
 						}
 						if (GameController.enabled && GameController.boardParent.localScale.x != 1)
 						{
-							float temp = (0.82f + ((float)menuClosingTime / 1000));
-							GameController.boardParent.localScale = new Vector3(temp, temp);
+							float scale = (0.82f + ((float)menuClosingTime / 1000));
+							GameController.boardParent.localScale = new Vector3(scale, scale);
 						}
 						if (fastModeController.enabled && fastModeController.FastModeState == FastMode.FastModeState.TutScreen)
 						{
-							float temp = (0.82f + (float)menuClosingTime / 1000);
-							pnlFastMode.localScale = new Vector3(temp, temp);
+							float scale = (0.82f + (float)menuClosingTime / 1000);
+							pnlFastMode.localScale = new Vector3(scale, scale);
 						}
 						if (fastModeController.enabled && fastModeController.FastModeState == FastMode.FastModeState.InGame)
 						{
@@ -2513,7 +2513,7 @@ public class AnimationController : MonoBehaviour
 					// ShowTutorialResetAnim.
 					for (var i = 0; i < tutorialBlocks.Count; i++)
 					{
-						if (tutorialBlocks[i].isAnimating1)
+						if (tutorialBlocks[i].isShrinking)
 						{
 							if (tutorialBlocks[i].block.layer1GameObject)
 							{
@@ -2556,12 +2556,12 @@ public class AnimationController : MonoBehaviour
 
 
 
-								tutorialBlocks[i].isAnimating1 = false;
-								tutorialBlocks[i].isAnimating2 = true;
+								tutorialBlocks[i].isShrinking = false;
+								tutorialBlocks[i].isGrowing = true;
 							}
 						}
 
-						if (tutorialBlocks[i].isAnimating2)
+						if (tutorialBlocks[i].isGrowing)
 						{
 							if (tutorialBlocks[i].block.layer1GameObject)
 							{
@@ -2584,7 +2584,7 @@ public class AnimationController : MonoBehaviour
 										tutorialBlocks[i].block.layer2GameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 									}
 
-									tutorialBlocks[i].isAnimating2 = false;
+									tutorialBlocks[i].isGrowing = false;
 
 									// The reset counts as finished when the last block in the list
 									// finishes growing, because the blocks were started in list
@@ -3455,11 +3455,11 @@ public class AnimationController : MonoBehaviour
 			if (wrongHintObjects.Any(w => w.attachedObject == block))
 			{
 				block.IsWrongHint = false;
-				WrongHint temp = wrongHintObjects.First(w => w.attachedObject == block);
-				Destroy(GameObject.Find("WrongHint" + temp.hintPosition.x + "-" + temp.hintPosition.y));
+				WrongHint wrongHint = wrongHintObjects.First(w => w.attachedObject == block);
+				Destroy(GameObject.Find("WrongHint" + wrongHint.hintPosition.x + "-" + wrongHint.hintPosition.y));
 				// The entry is only flagged here; Update resets its rotation and removes it from
 				// the list.
-				temp.IsRemoved = true;
+				wrongHint.IsRemoved = true;
 			}
 
 		}
@@ -3478,38 +3478,38 @@ public class AnimationController : MonoBehaviour
 		{
 			if (notPlacedHintObjects.Any(w => w.hintBlockNotPlaced == block))
 			{
-				NotPlacedHint temp = notPlacedHintObjects.First(w => w.hintBlockNotPlaced == block);
-				temp.notPlacedHintShowing = false;
-				temp.notPlacedHintTime = 0;
+				NotPlacedHint notPlacedHint = notPlacedHintObjects.First(w => w.hintBlockNotPlaced == block);
+				notPlacedHint.notPlacedHintShowing = false;
+				notPlacedHint.notPlacedHintTime = 0;
 
 				// Child 0 of the first layer is taken to be the shadow added by ShowHintNotPlaced.
-				if(temp.hintBlockNotPlaced.layer1GameObject && temp.hintBlockNotPlaced.layer1GameObject.transform.childCount > 0 && temp.hintBlockNotPlaced.layer1GameObject.transform.GetChild(0) && temp.hintBlockNotPlaced.layer1GameObject.transform.GetChild(0).gameObject)
+				if(notPlacedHint.hintBlockNotPlaced.layer1GameObject && notPlacedHint.hintBlockNotPlaced.layer1GameObject.transform.childCount > 0 && notPlacedHint.hintBlockNotPlaced.layer1GameObject.transform.GetChild(0) && notPlacedHint.hintBlockNotPlaced.layer1GameObject.transform.GetChild(0).gameObject)
 				{
-					Destroy(temp.hintBlockNotPlaced.layer1GameObject.transform.GetChild(0).gameObject);
+					Destroy(notPlacedHint.hintBlockNotPlaced.layer1GameObject.transform.GetChild(0).gameObject);
 
-					temp.hintBlockNotPlaced.layer1GameObject.transform.rotation = Quaternion.identity;
+					notPlacedHint.hintBlockNotPlaced.layer1GameObject.transform.rotation = Quaternion.identity;
 				}
 
-				if (temp.hintBlockPlaced.layer1GameObject)
+				if (notPlacedHint.hintBlockPlaced.layer1GameObject)
 				{
-					temp.hintBlockPlaced.layer1GameObject.transform.rotation = Quaternion.identity;
+					notPlacedHint.hintBlockPlaced.layer1GameObject.transform.rotation = Quaternion.identity;
 				}
 
-				if (temp.hintBlockPlaced.layer2GameObject)
+				if (notPlacedHint.hintBlockPlaced.layer2GameObject)
 				{
-					temp.hintBlockPlaced.layer2GameObject.transform.rotation = Quaternion.identity;
+					notPlacedHint.hintBlockPlaced.layer2GameObject.transform.rotation = Quaternion.identity;
 				}
 
-				if (temp.hintBlockPlaced.layer3GameObject)
+				if (notPlacedHint.hintBlockPlaced.layer3GameObject)
 				{
-					temp.hintBlockPlaced.layer3GameObject.transform.rotation = Quaternion.identity;
+					notPlacedHint.hintBlockPlaced.layer3GameObject.transform.rotation = Quaternion.identity;
 				}
 
 				// The pair is unlinked on both blocks so neither keeps a reference to the hint.
-				notPlacedHintObjects.Remove(temp);
+				notPlacedHintObjects.Remove(notPlacedHint);
 				block.IsCorrectHint = false;
-				temp.hintBlockPlaced.IsCorrectHintRelated = false;
-				temp.hintBlockPlaced.CorrectHintRelatedBlock = null;
+				notPlacedHint.hintBlockPlaced.IsCorrectHintRelated = false;
+				notPlacedHint.hintBlockPlaced.CorrectHintRelatedBlock = null;
 			}
 		}
 		catch (Exception iex)
@@ -3533,35 +3533,35 @@ public class AnimationController : MonoBehaviour
 			{
 				return;
 			}
-			foreach (NotPlacedHint temp in notPlacedHintObjects)
+			foreach (NotPlacedHint notPlacedHint in notPlacedHintObjects)
 			{
-				temp.notPlacedHintShowing = false;
-				temp.notPlacedHintTime = 0;
+				notPlacedHint.notPlacedHintShowing = false;
+				notPlacedHint.notPlacedHintTime = 0;
 
-				if(temp.hintBlockNotPlaced.layer1GameObject && temp.hintBlockNotPlaced.layer1GameObject.transform.childCount > 0 && temp.hintBlockNotPlaced.layer1GameObject.transform.GetChild(0) && temp.hintBlockNotPlaced.layer1GameObject.transform.GetChild(0).gameObject)
+				if(notPlacedHint.hintBlockNotPlaced.layer1GameObject && notPlacedHint.hintBlockNotPlaced.layer1GameObject.transform.childCount > 0 && notPlacedHint.hintBlockNotPlaced.layer1GameObject.transform.GetChild(0) && notPlacedHint.hintBlockNotPlaced.layer1GameObject.transform.GetChild(0).gameObject)
 				{
-					Destroy(temp.hintBlockNotPlaced.layer1GameObject.transform.GetChild(0).gameObject);
+					Destroy(notPlacedHint.hintBlockNotPlaced.layer1GameObject.transform.GetChild(0).gameObject);
 
-					temp.hintBlockNotPlaced.layer1GameObject.transform.rotation = Quaternion.identity;
+					notPlacedHint.hintBlockNotPlaced.layer1GameObject.transform.rotation = Quaternion.identity;
 				}
 
-				if (temp.hintBlockPlaced.layer1GameObject)
+				if (notPlacedHint.hintBlockPlaced.layer1GameObject)
 				{
-					temp.hintBlockPlaced.layer1GameObject.transform.rotation = Quaternion.identity;
+					notPlacedHint.hintBlockPlaced.layer1GameObject.transform.rotation = Quaternion.identity;
 				}
 
-				if (temp.hintBlockPlaced.layer2GameObject)
+				if (notPlacedHint.hintBlockPlaced.layer2GameObject)
 				{
-					temp.hintBlockPlaced.layer2GameObject.transform.rotation = Quaternion.identity;
+					notPlacedHint.hintBlockPlaced.layer2GameObject.transform.rotation = Quaternion.identity;
 				}
 
-				if (temp.hintBlockPlaced.layer3GameObject)
+				if (notPlacedHint.hintBlockPlaced.layer3GameObject)
 				{
-					temp.hintBlockPlaced.layer3GameObject.transform.rotation = Quaternion.identity;
+					notPlacedHint.hintBlockPlaced.layer3GameObject.transform.rotation = Quaternion.identity;
 				}
 
 
-				temp.hintBlockNotPlaced.IsCorrectHint = false;
+				notPlacedHint.hintBlockNotPlaced.IsCorrectHint = false;
 			}
 
 			// The list is cleared after the loop, since removing inside the foreach would throw.
@@ -4140,9 +4140,9 @@ public class AnimationController : MonoBehaviour
 		{
 			for (int i = 0; i < GameController.board.BlockList.Count; i++)
 			{
-				TutorialBlock tempTutorialBlock = new TutorialBlock();
-				tempTutorialBlock.block = GameController.board.BlockList[i];
-				tutorialBlocks.Add(tempTutorialBlock);
+				TutorialBlock tutorialBlock = new TutorialBlock();
+				tutorialBlock.block = GameController.board.BlockList[i];
+				tutorialBlocks.Add(tutorialBlock);
 			}
 		}
 
@@ -4165,7 +4165,7 @@ public class AnimationController : MonoBehaviour
 				{
 					SFXController.PlaySFX(Controller.SFX.Refresh);
 				}
-				tutorialBlocksDelay[i].isAnimating1 = true;
+				tutorialBlocksDelay[i].isShrinking = true;
 			}
 	}
 
@@ -4188,17 +4188,17 @@ public class AnimationController : MonoBehaviour
 		}
 	}
 
-	void Reshuffle(List<TutorialBlock> texts)
+	void Reshuffle(List<TutorialBlock> blocks)
 	{
 		// Knuth shuffle algorithm
-		for (int t = 0; t < texts.Count; t++)
+		for (int t = 0; t < blocks.Count; t++)
 		{
-			TutorialBlock tmp = texts[t];
+			TutorialBlock tmp = blocks[t];
 			// Range with int arguments excludes the maximum, so r is in [t, Count - 1], as a
 			// Fisher-Yates shuffle needs.
-			int r = UnityEngine.Random.Range(t, texts.Count);
-			texts[t] = texts[r];
-			texts[r] = tmp;
+			int r = UnityEngine.Random.Range(t, blocks.Count);
+			blocks[t] = blocks[r];
+			blocks[r] = tmp;
 		}
 	}
 

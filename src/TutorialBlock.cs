@@ -8,6 +8,6 @@ using Common;
 public class TutorialBlock
 {
 	public Block block;
-	public bool isAnimating1;
-	public bool isAnimating2;
+	public bool isShrinking;
+	public bool isGrowing;
 }
