@@ -445,9 +445,9 @@ public class FastModeController : MonoBehaviour
 
             scoreManager.ReportScoreToLeaderboard();
             appodealManager.ShowInterstitialVideo_FastMode();
-            var c = fastModeCombo.GetComponent<FastComboParticle>();
-            c.ChangeCombo(ScoreManager.ComboType.NoCombo);
-            c.Clear();
+            var fastModeComboParticle = fastModeCombo.GetComponent<FastComboParticle>();
+            fastModeComboParticle.ChangeCombo(ScoreManager.ComboType.NoCombo);
+            fastModeComboParticle.Clear();
             bgMusicController.PlayComboSound(ScoreManager.ComboType.NoCombo);
 
             for (int i = 0; i < board.fastModeBubbles.Count; i++)
@@ -684,7 +684,7 @@ public class FastModeController : MonoBehaviour
         try
         {
             fastMode_InGame_State = FastMode_InGame_State.LevelUp;
-            levelText.text = localizationManager.GetLocalizedValue("KEY_FAST_LEVEL") + scoreManager.currentLevelNumber;
+            levelText.text = localizationManager.GetLocalizedValue(LocalizationManager.KEY_FAST_LEVEL) + scoreManager.currentLevelNumber;
             levelProgressImage.fillAmount = 0f;
             animationController.FastLevelUp();
             AddTimeWithAnimation(levelUpExtraTime);
@@ -1599,7 +1599,7 @@ public class FastModeController : MonoBehaviour
         scoreText.gameObject.SetActive(true);
         scoreText.text = "0";
         levelProgressImage.fillAmount = 0;
-        levelText.text = localizationManager.GetLocalizedValue("KEY_FAST_LEVEL") + scoreManager.currentLevelNumber;
+        levelText.text = localizationManager.GetLocalizedValue(LocalizationManager.KEY_FAST_LEVEL) + scoreManager.currentLevelNumber;
         crown.SetActive(false);
         scoreText.color = Color.white;
         timeIsRunningOutFlag = true;
