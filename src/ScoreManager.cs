@@ -206,8 +206,7 @@ public class ScoreManager : MonoBehaviour
 
     public int GetScore()
     {
-        int s = (int)Math.Round(score);
-        return s;
+        return (int)Math.Round(score);
     }
     public void ResetScore()
     {
