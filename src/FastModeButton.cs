@@ -10,7 +10,7 @@ public class FastModeButton : MonoBehaviour
 	{
 		// Maps stored progress to ring fill as (p - 1) / 50, so p = 26 gives 0.5 and p = 51 a full
 		// ring.
-		this.SetFastModeButtonProgress(((float)DataStoredOnDevice.GameData.ProgressWorld1 - 1f) / 50f);
+		this.SetFastModeButtonProgress((DataStoredOnDevice.GameData.ProgressWorld1 - 1f) / 50f);
 	}
 
 	private void Update()
@@ -121,18 +121,18 @@ public class FastModeButton : MonoBehaviour
 
 	public void SaveExProgress(int exWorldProgressInt)
 	{
-		this.exWorld1Progress = ((float)exWorldProgressInt - 1f) / 50f;
+		this.exWorld1Progress = (exWorldProgressInt - 1f) / 50f;
 	}
 
 	public void StartFastModeProgressAnimation(int newProgress, bool isWorldChanging, bool isUnlockNextWorld)
 	{
-		this.world1Progress = ((float)newProgress - 1f) / 50f;
+		this.world1Progress = (newProgress - 1f) / 50f;
 		// Progress below 11 is treated as zero, giving a negative target that shows the locked,
 		// empty button.
 		if (newProgress < 11)
 		{
 			newProgress = 0;
-			this.world1Progress = ((float)newProgress - 1f) / 50f;
+			this.world1Progress = (newProgress - 1f) / 50f;
 		}
 		if (newProgress == 0)
 		{
