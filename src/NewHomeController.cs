@@ -54,12 +54,12 @@ public class NewHomeController : MonoBehaviour {
     private bool isUnlockNextWorld;
     private RectTransform currentWorldLineTransform;
 
-    private bool dummy;
-    private float dummyMaxTime = 10f;
-    private Vector3 dummySource;
-    private Vector3 dummyDestination;
-    private int dummyStep;
-    private float dummyTime;
+    private bool bounceAnimation;
+    private float bounceMaxTime = 10f;
+    private Vector3 bounceSource;
+    private Vector3 bounceDestination;
+    private int bounceStep;
+    private float bounceTime;
 
     private void Awake() {
         // Worlds must exist before lines, because CreateLines takes its count from worldsUIList.
@@ -89,36 +89,36 @@ public class NewHomeController : MonoBehaviour {
             var t = current_GoToWorld_LerpTime / lerpTime_GoToWorld;
             worldsUIPanel.localPosition = Vector3.Lerp(startPosWorld, destinationWorld, t);
         }
-        // Bounce: step 1 moves to dummyDestination and step 2 moves back to dummySource. Each leg
+        // Bounce: step 1 moves to bounceDestination and step 2 moves back to bounceSource. Each leg
         // takes 10 / 1.1, so it ends on the 10th frame.
-        if (dummy) {
-            if (dummyStep == 1) {
-                dummyTime += 1.1f;
+        if (bounceAnimation) {
+            if (bounceStep == 1) {
+                bounceTime += 1.1f;
 
-                if (dummyTime >= dummyMaxTime) {
-                    dummyTime = dummyMaxTime;
+                if (bounceTime >= bounceMaxTime) {
+                    bounceTime = bounceMaxTime;
                 }
 
-                float t = dummyTime / dummyMaxTime;
-                worldsUIPanel.localPosition = Vector3.Lerp(dummySource, dummyDestination, t);
+                float t = bounceTime / bounceMaxTime;
+                worldsUIPanel.localPosition = Vector3.Lerp(bounceSource, bounceDestination, t);
                 // The exact comparison holds because the time was clamped just above. Step 2 is
                 // then checked in the same frame, so the return leg starts without a pause.
-                if (dummyTime == dummyMaxTime) {
-                    dummyTime = 0;
-                    dummyStep = 2;
+                if (bounceTime == bounceMaxTime) {
+                    bounceTime = 0;
+                    bounceStep = 2;
                 }
             }
 
-            if (dummyStep == 2) {
-                dummyTime += 1.1f;
+            if (bounceStep == 2) {
+                bounceTime += 1.1f;
 
-                if (dummyTime >= dummyMaxTime) {
-                    dummyTime = dummyMaxTime;
-                    dummy = false;
+                if (bounceTime >= bounceMaxTime) {
+                    bounceTime = bounceMaxTime;
+                    bounceAnimation = false;
                 }
 
-                float t = dummyTime / dummyMaxTime;
-                worldsUIPanel.localPosition = Vector3.Lerp(dummyDestination, dummySource, t);
+                float t = bounceTime / bounceMaxTime;
+                worldsUIPanel.localPosition = Vector3.Lerp(bounceDestination, bounceSource, t);
             }
         }
         
@@ -339,24 +339,24 @@ public class NewHomeController : MonoBehaviour {
         isMovingWorlds = true;
     }
 
-    public void ShowDummy(bool direction) {
+    public void ShowBounce(bool direction) {
         // A bounce already running is not restarted. Its source stays the position it started
         // from.
-        if (!dummy) {
-            dummySource = worldsUIPanel.localPosition;
+        if (!bounceAnimation) {
+            bounceSource = worldsUIPanel.localPosition;
             // True shifts the panel right by 300 and false shifts it left, before returning.
             if (direction) {
-                dummyDestination = new Vector3(worldsUIPanel.localPosition.x + 300f, worldsUIPanel.localPosition.y,
+                bounceDestination = new Vector3(worldsUIPanel.localPosition.x + 300f, worldsUIPanel.localPosition.y,
                     worldsUIPanel.localPosition.z);
             }
             else {
-                dummyDestination = new Vector3(worldsUIPanel.localPosition.x - 300f, worldsUIPanel.localPosition.y,
+                bounceDestination = new Vector3(worldsUIPanel.localPosition.x - 300f, worldsUIPanel.localPosition.y,
                     worldsUIPanel.localPosition.z);
             }
 
-            dummyStep = 1;
-            dummyTime = 0f;
-            dummy = true;
+            bounceStep = 1;
+            bounceTime = 0f;
+            bounceAnimation = true;
         }
     }
 
