@@ -837,9 +837,8 @@ public class InstrumentController : MonoBehaviour
             PanFluteImage.color = lockColor;
             PanFluteInfoPanel.SetActive(true);
             PanFluteNamePanel.SetActive(false);
-            // The pan flute bar is only ever empty or full, with no partial fill. The 10 here
-            // repeats PANFLUTE_LEVELS_TO_UNLOCK and has to be changed with it.
-            PanFluteProgressImage.fillAmount = CalculateLevelsPlayedUntil(1) < 10 ? 0 : 1;
+            // The pan flute bar is only ever empty or full, with no partial fill.
+            PanFluteProgressImage.fillAmount = CalculateLevelsPlayedUntil(1) < PANFLUTE_LEVELS_TO_UNLOCK ? 0 : 1;
         }
     }
 
