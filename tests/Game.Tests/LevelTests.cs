@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Playing the levels of a world from the home map (issue 9, jobs 1 to 5). Cells are tapped at
+    /// Playing the levels of a world from the home map. Cells are tapped at
     /// their world points (see the level data notes): world 1 level 11 is a 4 x 3 board whose
     /// answer is (4, -12) and (4, 4), with (12, 12) a wrong cell.
     /// </summary>

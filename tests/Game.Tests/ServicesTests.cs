@@ -12,7 +12,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The menu and the device services, run from the start (issue 12, jobs 1 to 5).
+    /// The menu and the device services, run from the start.
     /// </summary>
     public class ServicesTests
     {
