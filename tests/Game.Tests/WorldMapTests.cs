@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class WorldMapTests2
+    public class WorldMapTests
     {
         static InGameController Game { get { return Object.FindObjectOfType<InGameController>(); } }
         static AnimationController Anim { get { return Object.FindObjectOfType<AnimationController>(); } }

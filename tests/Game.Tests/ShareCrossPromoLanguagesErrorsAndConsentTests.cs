@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class ServicesTests2
+    public class ShareCrossPromoLanguagesErrorsAndConsentTests
     {
         static AnimationController Anim => UnityEngine.Object.FindObjectOfType<AnimationController>();
 
