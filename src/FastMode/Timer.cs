@@ -51,7 +51,7 @@ namespace FastMode
             if ((currentTime + extraTime) >= timerValue && !timeIsChangeing)
             {
                 this.timeIsChangeing = true;
-                currentTime = (float)timerValue;
+                currentTime = timerValue;
                 extraTime = 0;
                 this.timeIsChangeing = false;
             }
