@@ -40,7 +40,7 @@ namespace Game.Tests
 
         static Block Cell(InGameController game, float x, float y)
         {
-            return game.board.BlockList.Single(b => b.X == (int)((x - game.board.xLow) / 4) && b.Y == (int)((y - game.board.yLow) / 4));
+            return game.board.BlockList.Single(b => b.X == (int)((x - game.board.xLow) / game.board.interval) && b.Y == (int)((y - game.board.yLow) / game.board.interval));
         }
 
         [Fact]
@@ -108,7 +108,7 @@ namespace Game.Tests
 
             Block shown = game.board.BlockList.Single(b => b.IsCorrectHint);
             GameData.Hints = 20000;
-            TestData.Then("tap " + (game.board.xLow + shown.X * 4) + " " + (game.board.yLow + shown.Y * 4), "wait 1", "click InGameController.OnclickHintUse");
+            TestData.Then("tap " + (game.board.xLow + shown.X * game.board.interval) + " " + (game.board.yLow + shown.Y * game.board.interval), "wait 1", "click InGameController.OnclickHintUse");
             Assert.Single(game.board.BlockList, b => b.IsCorrectHint);
             Assert.Equal(20000, GameData.Hints);
         }
