@@ -339,7 +339,7 @@ public class NewHomeController : MonoBehaviour {
         isMovingWorlds = true;
     }
 
-    public void ShowBounce(bool direction) {
+    public void ShowDummy(bool direction) {
         // A bounce already running is not restarted. Its source stays the position it started
         // from.
         if (!bounceAnimation) {
